@@ -1,0 +1,12 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+public class AchievementTypeID
+{
+    public enum ID
+    {
+        NONE = 0,
+        Type_01 = 2,
+        Type_02 = 3
+    };
+}
