@@ -1,4 +1,3 @@
-using DRAVATRO_Common.Configuration;
 using RenneVan;
 using UnityEngine;
 using UnityEngine.UI;

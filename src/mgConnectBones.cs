@@ -1,5 +1,4 @@
 using System;
-using DRAVATRO_Common.Configuration;
 using RenneVan;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DRAVATRO_Common.Configuration;
 using RenneVan;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,96 @@
+// Stand-in for the Unity engine: Input fed by the host (one finger as mouse button 0, and keys), read per frame.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27
+	}
+
+	public static class Input
+	{
+		static Vector3 s_FedPosition;
+		static bool s_FedPressed;
+		static HashSet<KeyCode> s_FedKeys = new HashSet<KeyCode>();
+
+		static Vector3 s_Position;
+		static bool s_Pressed;
+		static bool s_PressedDown;
+		static bool s_PressedUp;
+		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
+
+		// Host API: where the finger is and whether it touches the screen (takes effect at the next frame).
+		public static void SetMouse(Vector3 position, bool pressed)
+		{
+			s_FedPosition = position;
+			s_FedPressed = pressed;
+		}
+
+		// Host API: a key held or released (takes effect at the next frame).
+		public static void SetKey(KeyCode key, bool pressed)
+		{
+			if (pressed)
+				s_FedKeys.Add(key);
+			else
+				s_FedKeys.Remove(key);
+		}
+
+		// Called by PlayerLoop.Tick at the start of a frame: this frame's state and its edges.
+		internal static void BeginFrame()
+		{
+			s_Position = s_FedPosition;
+			s_PressedDown = s_FedPressed && !s_Pressed;
+			s_PressedUp = !s_FedPressed && s_Pressed;
+			s_Pressed = s_FedPressed;
+			s_KeysDown = new HashSet<KeyCode>(s_FedKeys);
+			s_KeysDown.ExceptWith(s_Keys);
+			s_KeysUp = new HashSet<KeyCode>(s_Keys);
+			s_KeysUp.ExceptWith(s_FedKeys);
+			s_Keys = new HashSet<KeyCode>(s_FedKeys);
+		}
+
+		public static Vector3 mousePosition { get { return s_Position; } }
+
+		public static int touchCount { get { return s_Pressed ? 1 : 0; } }
+
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && s_Pressed;
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && s_PressedDown;
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return button == 0 && s_PressedUp;
+		}
+
+		// The touch screen has no wheel or stick: every axis stays at rest.
+		public static float GetAxis(string axisName)
+		{
+			return 0f;
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			return s_Keys.Contains(key);
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return s_KeysDown.Contains(key);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return s_KeysUp.Contains(key);
+		}
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for the Unity engine: Rigidbody sleep state (no physics simulation runs).
+namespace UnityEngine
+{
+	public class Rigidbody : Component
+	{
+		bool m_Sleeping;
+
+		public bool IsSleeping()
+		{
+			return m_Sleeping;
+		}
+
+		public void Sleep()
+		{
+			m_Sleeping = true;
+		}
+
+		public void WakeUp()
+		{
+			m_Sleeping = false;
+		}
+	}
+}
