@@ -56,7 +56,7 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		// Calls the method after 'time' seconds, unless the object is no longer active then.
+		// Calls the method after 'time' seconds, also on an inactive object (as the game relies on: SetFurnitureActive(true, delay)).
 		public void Invoke(string methodName, float time)
 		{
 			PlayerLoop.s_Invokes.Add(new PlayerLoop.Invocation { target = this, method = methodName, time = Time.s_Time + time });

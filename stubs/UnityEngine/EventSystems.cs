@@ -137,7 +137,7 @@ namespace UnityEngine.EventSystems
 	{
 		const float k_DragThreshold = 10f;
 
-		static PointerEventData s_Pointer;
+		internal static PointerEventData s_Pointer;
 
 		internal static void Process()
 		{

@@ -39,6 +39,14 @@ namespace UnityEngine
 				s_FedKeys.Remove(key);
 		}
 
+		// Called by PlayerLoop.Reset: no finger, no key.
+		internal static void Clear()
+		{
+			s_FedPressed = s_Pressed = false;
+			s_FedKeys.Clear();
+			s_Keys.Clear();
+		}
+
 		// Called by PlayerLoop.Tick at the start of a frame: this frame's state and its edges.
 		internal static void BeginFrame()
 		{

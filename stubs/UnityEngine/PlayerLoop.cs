@@ -109,6 +109,8 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_DestroyQueue.Clear();
 			Resources.s_Assets.Clear();
+			Input.Clear();
+			UnityEngine.EventSystems.EventSystem.s_Pointer = null;
 			Time.s_Time = 0.0;
 			Time.s_DeltaTime = 0f;
 			Time.s_FrameCount = 0;
@@ -262,7 +264,7 @@ namespace UnityEngine
 			{
 				s_Invokes.Remove(invocation);
 				MonoBehaviour target = invocation.target;
-				if (target.m_Destroyed || !target.m_GameObject.activeInHierarchy)
+				if (target.m_Destroyed)
 					continue;
 				MethodInfo method = FindMethod(target.GetType(), invocation.method, false);
 				if (method != null)
