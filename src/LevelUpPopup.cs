@@ -182,7 +182,7 @@ public class LevelUpPopup : Window
         if (m_LoadedCallback == null && !Singleton<WindowsManager>.IsDestroyed())
         {
             m_LoadedCallback = ao_Callback;
-            Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.MessagePopup);
+            Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.LevelUpPopup);
             return true;
         }
 
