@@ -364,7 +364,8 @@ namespace HospitalStart
 				level.m_LockIco = Img("Lock", b.transform, 0f, 0f, 60f, 60f);
 				level.m_LockIco.raycastTarget = false;
 				b.gameObject.AddComponent<Btn_RollOverAdjust>();
-				Wire(b.gameObject, -1, (UnityAction<int>)panel.OnClick_Level, null, i);
+				int index = i;
+				b.onClick.AddListener(() => panel.OnClick_Level(index));
 				panel.m_Panels[i] = level;
 			}
 			Done(panel, "Panels/");

@@ -313,7 +313,14 @@ namespace UnityEngine.EventSystems
 				T handler = component as T;
 				if (handler == null || (component is Behaviour && !((Behaviour)component).isActiveAndEnabled))
 					continue;
-				call(handler, eventData);
+				try
+				{
+					call(handler, eventData);
+				}
+				catch (Exception e)
+				{
+					Console.Error.WriteLine(e);
+				}
 			}
 		}
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -312,9 +313,26 @@ namespace UnityEngine
 				Delegate copy = part;
 				if (part.Target is Object target && map.TryGetValue(target, out Object mapped))
 					copy = Delegate.CreateDelegate(part.GetType(), mapped, part.Method);
+				else if (part.Target != null && part.Target.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+					copy = Delegate.CreateDelegate(part.GetType(), CopyClosure(part.Target, map), part.Method);
 				result = Delegate.Combine(result, copy);
 			}
 			return result;
+		}
+
+		// A lambda's captured objects and delegates are remapped too, as Unity's listeners with an argument are.
+		static object CopyClosure(object closure, Dictionary<Object, Object> map)
+		{
+			object copy = closure.GetType().GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(closure, null);
+			foreach (FieldInfo f in closure.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				object value = f.GetValue(closure);
+				if (value is Object || value is Delegate)
+					f.SetValue(copy, CopyValue(value, map, true, 0));
+				else if (value != null && value.GetType().IsDefined(typeof(CompilerGeneratedAttribute), false))
+					f.SetValue(copy, CopyClosure(value, map));
+			}
+			return copy;
 		}
 	}
 }
