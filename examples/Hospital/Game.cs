@@ -195,7 +195,7 @@ namespace HospitalStart
 		static Vector3 ScreenPosition(Transform t)
 		{
 			if (t is RectTransform)
-				return new Vector3(t.position.x, t.position.y, 0f);
+				return Camera.main.WorldToScreenPoint(t.position);
 			BoxCollider box = t.GetComponent<BoxCollider>();
 			return HospitalScene.GameCamera.WorldToScreenPoint(box != null ? t.TransformPoint(box.center) : t.position);
 		}
@@ -272,9 +272,9 @@ namespace HospitalStart
 			if (text != null && text.enabled && text.text != "")
 				s_Out.WriteLine("  text " + t.name + " \"" + text.text.Replace("\n", "\\n") + "\"");
 			if (button != null)
-				s_Out.WriteLine("  button " + t.name + " " + Pixel(t.position) + (button.interactable && button.enabled ? "" : " (not pressable)"));
+				s_Out.WriteLine("  button " + t.name + " " + Pixel(Camera.main.WorldToScreenPoint(t.position)) + (button.interactable && button.enabled ? "" : " (not pressable)"));
 			else if (image != null && image.enabled)
-				s_Out.WriteLine("  image " + t.name + " " + Pixel(t.position) + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+				s_Out.WriteLine("  image " + t.name + " " + Pixel(Camera.main.WorldToScreenPoint(t.position)) + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
 			for (int i = 0; i < t.childCount; i++)
 				ShowUI(t.GetChild(i));
 		}

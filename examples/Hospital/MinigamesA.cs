@@ -127,7 +127,6 @@ namespace HospitalStart
 		{
 			Transform[] p;
 			mgSerum w = Minigame<mgSerum>(1, out p);
-			w.m_ClippingDistance = 40f;
 			Art("SerumBag", p[0], 0f, 256f, 360f, 160f);
 			Art("Arm", p[0], 0f, -320f, 700f, 100f);
 			Connector.Type[] types = { Connector.Type.Red, Connector.Type.Green, Connector.Type.Yellow };

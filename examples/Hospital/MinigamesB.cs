@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using static HospitalStart.Kit;
 
@@ -20,8 +19,6 @@ namespace HospitalStart
 			RemoveCast();
 			FindBrokenBones();
 			PrepScanner();
-			string dev = System.Environment.GetEnvironmentVariable("MGB_DEV"); // DEVHOOK
-			if (dev != null) Resources.Register("Windows/mgSortingFilesPopup", Resources.Load("Windows/" + dev)); // DEVHOOK
 		}
 
 		// Five files to drop, each on the folder its icon shows, before the clock runs out.
@@ -59,7 +56,7 @@ namespace HospitalStart
 				On(file.mFile.gameObject, EventTriggerType.PointerUp, file.StopDrag);
 				w.mDraggableList.Add(file);
 			}
-			MgDone(w, page);
+			MgDone(w, page.gameObject);
 		}
 
 		// Drag the syringe down onto the arm (its needle stops at the vein), pull right to fill it; it turns over the
@@ -88,7 +85,7 @@ namespace HospitalStart
 			w.m_TutoHand01 = w.m_TutoHandAnimator01.gameObject;
 			w.m_TutoHandAnimator02 = MgHand(page, 280f, 40f, "Swipe_Down");
 			w.m_TutoHand02 = w.m_TutoHandAnimator02.gameObject;
-			MgDone(w, page);
+			MgDone(w, page.gameObject);
 		}
 
 		// Soap: press the soap, then rub (hold) the hands; rinse: slide the hands right under the tap, open it; dry:
@@ -199,10 +196,8 @@ namespace HospitalStart
 				w.m_Bones[i] = bone;
 			}
 			w.m_Scan = MgDeco("Scanner", page, -250f, 150f, 150f, 150f).transform;
-			// the scanner's reach: 15 px (0.2 units of the game's HUD camera, whose screen is 10 units high)
-			w.m_DetectionRange = 15f;
 			MgLights(w, page, 380f, 200f);
-			MgDone(w, page);
+			MgDone(w, page.gameObject);
 		}
 
 		// Slide the table to the height that lights the first lamp; turn the dial (press it, circle around it) until the
@@ -222,9 +217,8 @@ namespace HospitalStart
 			w.m_CogTransform = Img("Cog", page, 150f, 0f, 220f, 220f).transform;
 			On(w.m_CogTransform.gameObject, EventTriggerType.PointerDown, w.OnPointerDown);
 			On(w.m_CogTransform.gameObject, EventTriggerType.PointerUp, w.OnPointerUp);
-			Add<DevPeekB>(w.gameObject); // DEVHOOK
 			MgLights(w, page, 380f, 200f);
-			MgDone(w, page);
+			MgDone(w, page.gameObject);
 		}
 
 		// ---- the builders these minigames share ----
@@ -254,11 +248,6 @@ namespace HospitalStart
 			w.mPageList = pages;
 			Prefab("Windows/" + t.name, t.gameObject);
 			t.gameObject.SetActive(true);
-		}
-
-		static void MgDone(MinigameBasePopup w, Transform page)
-		{
-			MgDone(w, page.gameObject);
 		}
 
 		// An image that takes no taps.
@@ -321,4 +310,3 @@ namespace HospitalStart
 		}
 	}
 }
-namespace HospitalStart { public class DevPeekB : UnityEngine.MonoBehaviour { void Update() { if (UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape)) return; if (UnityEngine.Time.frameCount % 1 == 0 && !done) { done = true; System.Console.WriteLine("DEV target " + Kit.Get<float>(GetComponent<mgPrepScanner>(), "m_SliderTargetPos").ToString("R") + " cog " + Kit.Get<float>(GetComponent<mgPrepScanner>(), "m_CogTargetAngle")); } } bool done; } } // DEVHOOK

@@ -77,18 +77,21 @@ namespace HospitalStart
 			Manager<ProgressionManager>();
 			Manager<LocalizationManager>();
 			Manager<PoolManager>();
-			Manager<WindowsManager>();
+			// the canvas: its children are laid out in screen pixels, seen by the HUD camera 10 units high
+			WindowsManager windows = Manager<WindowsManager>();
+			windows.transform.position = new Vector3(-512f * 10f / 768f, -5f, 0f);
+			windows.transform.localScale = Vector3.one * (10f / 768f);
 			Manager<EventSystem>();
 			Manager<DebugLog>();
 		}
 
 		static void BuildCameras()
 		{
-			GameObject hud = Root("HUDCamera", new Vector3(512f, 384f, -100f));
+			GameObject hud = Root("HUDCamera", new Vector3(0f, 0f, -10f));
 			hud.tag = "MainCamera";
 			Camera hudCam = Kit.Add<Camera>(hud);
 			hudCam.orthographic = true;
-			hudCam.orthographicSize = 384f;
+			hudCam.orthographicSize = 5f;
 
 			GameObject rig = Root("CameraRig");
 			rig.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
