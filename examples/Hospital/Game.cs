@@ -274,7 +274,8 @@ namespace HospitalStart
 			if (button != null)
 				s_Out.WriteLine("  button " + t.name + " " + Pixel(Camera.main.WorldToScreenPoint(t.position)) + (button.interactable && button.enabled ? "" : " (not pressable)"));
 			else if (image != null && image.enabled)
-				s_Out.WriteLine("  image " + t.name + " " + Pixel(Camera.main.WorldToScreenPoint(t.position)) + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+				s_Out.WriteLine("  image " + t.name + " " + Pixel(Camera.main.WorldToScreenPoint(t.position)) + (image.sprite != null ? " " + image.sprite.name : "")
+					+ (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
 			for (int i = 0; i < t.childCount; i++)
 				ShowUI(t.GetChild(i));
 		}
