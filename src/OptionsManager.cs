@@ -27,6 +27,8 @@ public class OptionsManager : Singleton<OptionsManager>
     void Start()
     {
 		Singleton<SaveGameManager>.Instance.Register(base.GetType().ToString(), LoadGame, SaveGame, ResetData);
+		SoundsActive = SoundsActive;
+		MusicActive = MusicActive;
         
     }
     #endregion

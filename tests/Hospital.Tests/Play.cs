@@ -36,6 +36,48 @@ namespace Hospital.Tests
 			return Boot("wait 1\ntap 512 384\nwait 8\nclick Btn_Start\nwait 3");
 		}
 
+		// A game saved with that many healed patients and every tutorial already seen (or none), as after playing:
+		// the next Boot or Start on this save folder goes on from there.
+		protected void Saved(int healed, bool tutorialsSeen = true)
+		{
+			Boot();
+			ProgressionManager progress = ProgressionManager.Instance;
+			progress.PatientSave = healed;
+			progress.TutoMovement = progress.TutoElevator = progress.TutoTreatment = tutorialsSeen;
+			progress.TutoOpenDoor = progress.TutoUpgrade = progress.TutoNurse = tutorialsSeen;
+			Run("quit");
+		}
+
+		// Where the start shows the named object: "X Y", in screen pixels.
+		protected string At(string name)
+		{
+			string shown = Run("where " + name).Trim();
+			Assert.StartsWith(name + " at ", shown);
+			return shown.Substring(name.Length + 4);
+		}
+
+		// The finger presses the named object, slides by dx,dy and lets go.
+		protected string Drag(string name, int dx, int dy)
+		{
+			string[] at = At(name).Split(' ');
+			return Run("press " + name + "\nmove " + (int.Parse(at[0]) + dx) + " " + (int.Parse(at[1]) + dy) + "\nup");
+		}
+
+		// The doctor dragged onto the named object and let go there, then the seconds he has to walk.
+		protected string Route(string target, int seconds = 4)
+		{
+			return Run("press Doctor\nmove " + At(target) + "\nup\nwait " + seconds);
+		}
+
+		// The patient at that furniture healed: the doctor routed there taps his bubble and starts the minigame
+		// presented, which is then won (ended as the minigame's own code ends a won game).
+		protected string Heal(string furniture)
+		{
+			string shown = Route(furniture) + Run("click NeedBubble/Popup\nwait 2\nclick Btn_Start\nwait 1");
+			UnityEngine.Object.FindObjectOfType<MinigameBasePopup>().EndMinigame();
+			return shown + Run("wait 1");
+		}
+
 		public void Dispose()
 		{
 			if (Directory.Exists(m_SaveFolder))

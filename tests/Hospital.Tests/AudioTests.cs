@@ -1,0 +1,74 @@
+using RenneVan;
+using Xunit;
+
+namespace Hospital.Tests
+{
+	// Job 26: the audio banks and their events, played as the game plays them.
+	public class AudioTests : Play
+	{
+		[Fact]
+		public void TreatmentMusicFadesInAndOutAroundTheGameMusic()
+		{
+			Saved(0);
+			Start();
+			Run("wait 5");
+			Route("Reception");
+			Assert.Contains("mu_pl_minigame", Run("click NeedBubble/Popup\nwait 2\nlook"));
+			string ending = Run("click Btn_Close\nwait 0.5\nlook");
+			Assert.Contains("mu_pl_game_intro", ending);
+			Assert.Contains("mu_pl_minigame", ending);
+			string after = Run("wait 2\nlook");
+			Assert.Contains("mu_pl_game_loop", after);
+			Assert.DoesNotContain("mu_pl_minigame", after);
+		}
+
+		[Fact]
+		public void BanksFromAResourceAndABundlePlayToo()
+		{
+			Boot("wait 0.5");
+			AudioManager.Instance.Play(AudioID_Global.ui_pl_clic);
+			AudioManager.Instance.Play(AudioID_Global.mg12_pl_green);
+			string shown = Run("wait 0.1\nlook");
+			Assert.Contains("ui_pl_clic", shown);
+			Assert.Contains("mg12_pl_green", shown);
+		}
+
+		[Fact]
+		public void IncrementalEventClimbsWithEachPlayAndFallsBackAfterAPause()
+		{
+			Boot("wait 0.1");
+			AudioManager.Instance.Play(AudioID_Global.mg01_pl_swipe);
+			Run("wait 0.1");
+			AudioManager.Instance.Play(AudioID_Global.mg01_pl_swipe);
+			Assert.Contains("mg01_pl_swipe01, mg01_pl_swipe02", Run("wait 0.1\nlook"));
+			Run("wait 3");
+			AudioManager.Instance.Play(AudioID_Global.mg01_pl_swipe);
+			Assert.Contains("sounds mg01_pl_swipe01\n", Run("wait 0.1\nlook"));
+		}
+
+		[Fact]
+		public void PausedBankGoesOnWhereItWas()
+		{
+			Boot("wait 0.1");
+			AudioManager.Instance.Play(AudioID_Global.mu_pl_game);
+			Assert.Contains("mu_pl_game_loop", Run("wait 3\nlook"));
+			AudioManager.Instance.PauseBank(AudioBankID.Audio_Music);
+			Assert.DoesNotContain("mu_pl_game", Run("wait 0.1\nlook"));
+			AudioManager.Instance.Play(AudioID_Global.mu_pl_game);
+			string shown = Run("wait 0.1\nlook");
+			Assert.Contains("mu_pl_game_loop", shown);
+			Assert.DoesNotContain("mu_pl_game_intro", shown);
+		}
+
+		[Fact]
+		public void OffsetEventStartsEachPartAtItsTime()
+		{
+			Boot("wait 0.1");
+			AudioManager.Instance.Play(AudioID_Global.mi_pl_heli);
+			string start = Run("wait 0.1\nlook");
+			Assert.Contains("mi_pl_heli_in", start);
+			Assert.DoesNotContain("mi_pl_heli_idle", start);
+			Assert.Contains("mi_pl_heli_idle", Run("wait 1\nlook"));
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using Xunit;
+
+namespace Hospital.Tests
+{
+	// Job 18: the nurse, once unlocked, looks after the patients by herself.
+	public class NurseTests : Play
+	{
+		[Fact]
+		public void UnlockedNurseVisitsPatientsByHerself()
+		{
+			Saved(2);
+			Start();
+			Assert.Contains("nurse Nurse nursing floor 1", Run("wait 8\nlook"));
+		}
+
+		[Fact]
+		public void NurseCannotBeRoutedByHand()
+		{
+			Saved(2);
+			Start();
+			Assert.DoesNotContain("route ", Run("press Nurse\nmove 600 300\nlook"));
+		}
+	}
+}

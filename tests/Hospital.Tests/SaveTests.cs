@@ -1,0 +1,29 @@
+using Xunit;
+
+namespace Hospital.Tests
+{
+	// Job 24: what the player did is saved when the app closes and is there when it opens again.
+	public class SaveTests : Play
+	{
+		[Fact]
+		public void TutorialsSeenAndSoundOffSurviveARestart()
+		{
+			Start();
+			Run("click Btn_OK\nclick Btn_Options\nclick Btn_Sound\nclick Btn_Close\nquit");
+			Assert.DoesNotContain("open HelpPopup", Start());
+			string shown = Run("click Btn_Options\nwait 0.1\nlook");
+			Assert.Matches(@"button Btn_Sound .*\n.*\n  image Icon -?\d+ -?\d+ Off", shown);
+			Assert.Contains("ui_pl_clic (muted)", shown);
+		}
+
+		[Fact]
+		public void ConfirmedRestartIsWhatIsSaved()
+		{
+			Saved(2);
+			Start();
+			Run("click Btn_Options\nclick Btn_Restart\nwait 0.1\nclick Btn_Yes\nwait 1\nquit");
+			Assert.Contains("open HelpPopup", Start());
+			Assert.DoesNotContain("nurse Nurse", Run("look"));
+		}
+	}
+}
