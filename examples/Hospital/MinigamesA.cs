@@ -159,7 +159,7 @@ namespace HospitalStart
 		}
 
 		// 1: drag the Stick left past x 256, then right past x 768. 2: tap the Pump 11 times quickly (it leaks).
-		// 3: drag the Thermo so its centre sits on the Mouth (within half a pixel) and hold it there 2 seconds.
+		// 3: drag the Thermo so its centre sits on the Mouth (within half a unit, 38 px) and hold it there 2 seconds.
 		static void Checkup()
 		{
 			Transform[] p;

@@ -1,15 +1,12 @@
-// Stand-in for the app store's billing service: it answers every purchase request unpaid, unless a test sets AnswerPaid.
+// Stand-in for the app store's billing service: no store is reached here, so every purchase request answers unpaid.
 namespace Billing
 {
 	public static class BillingService
 	{
-		// Only a test sets this; the game never does.
-		public static bool AnswerPaid { get; set; }
-
 		// Asks the store to buy a product; true when it was paid.
 		public static bool RequestPurchase(string productId)
 		{
-			return AnswerPaid;
+			return false;
 		}
 	}
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Default = 0,
-		Once = 1,
 		Loop = 2
 	}
 
@@ -67,8 +65,6 @@ namespace UnityEngine
 		public float length { get; set; }
 		public WrapMode wrapMode { get; set; }
 
-		public AnimationEvent[] events { get { return m_Events.ToArray(); } }
-
 		public void AddEvent(AnimationEvent evt)
 		{
 			m_Events.Add(evt);
@@ -92,8 +88,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public float time;
 		public float speed = 1f;
-
-		public float length { get { return clip.length; } }
 
 		internal AnimationState(AnimationClip clip, string name)
 		{

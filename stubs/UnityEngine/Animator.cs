@@ -58,23 +58,9 @@ namespace UnityEngine
 			m_Integers[name] = value;
 		}
 
-		public int GetInteger(string name)
-		{
-			int value;
-			m_Integers.TryGetValue(name, out value);
-			return value;
-		}
-
 		public void SetBool(string name, bool value)
 		{
 			m_Bools[name] = value;
-		}
-
-		public bool GetBool(string name)
-		{
-			bool value;
-			m_Bools.TryGetValue(name, out value);
-			return value;
 		}
 
 		// A trigger stays set until a clip given for it consumes it.

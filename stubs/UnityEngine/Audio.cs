@@ -65,11 +65,6 @@ namespace UnityEngine
 				m_Paused = true;
 		}
 
-		public void UnPause()
-		{
-			m_Paused = false;
-		}
-
 		// Disabling the source (or its object) stops it, as in Unity.
 		void OnDisable()
 		{

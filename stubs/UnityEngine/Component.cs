@@ -10,19 +10,10 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_GameObject; } }
 		public Transform transform { get { return m_GameObject.m_Transform; } }
-		public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-		public bool CompareTag(string tag) { return m_GameObject.tag == tag; }
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, object value = null) { m_GameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object parameter = null) { m_GameObject.BroadcastMessage(methodName, parameter); }
 
 		// The stand-in's own components (Animator, Animation, NavMeshAgent, AudioSource...) do their per-frame work here;
 		// PlayerLoop calls it after LateUpdate on every component in the scene, active or not (each checks for itself).
@@ -62,19 +53,9 @@ namespace UnityEngine
 			PlayerLoop.s_Invokes.Add(new PlayerLoop.Invocation { target = this, method = methodName, time = Time.s_Time + time });
 		}
 
-		public void CancelInvoke()
-		{
-			PlayerLoop.s_Invokes.RemoveAll(i => i.target == (object)this);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			PlayerLoop.s_Invokes.RemoveAll(i => i.target == (object)this && i.method == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return PlayerLoop.s_Invokes.Exists(i => i.target == (object)this && i.method == methodName);
 		}
 
 		// Runs to the first yield now; as in Unity it cannot start on an object inactive in the hierarchy.
@@ -89,17 +70,6 @@ namespace UnityEngine
 			PlayerLoop.s_Coroutines.Add(coroutine);
 			PlayerLoop.Step(coroutine);
 			return coroutine;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-				routine.m_Done = true;
-		}
-
-		public void StopAllCoroutines()
-		{
-			PlayerLoop.StopCoroutines(this);
 		}
 	}
 

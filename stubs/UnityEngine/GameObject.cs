@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver
-	}
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> m_Components = new List<Component>();
@@ -28,12 +22,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
-		{
-			foreach (Type t in components)
-				AddComponent(t);
-		}
-
 		internal GameObject(string name, bool rectTransform)
 		{
 			this.name = name;
@@ -44,7 +32,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return m_Transform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
 		public bool activeInHierarchy
@@ -62,11 +49,6 @@ namespace UnityEngine
 		{
 			if (m_ActiveSelf != value)
 				PlayerLoop.ChangeHierarchy(this, () => m_ActiveSelf = value);
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
 		}
 
 		public T AddComponent<T>() where T : Component
@@ -171,47 +153,10 @@ namespace UnityEngine
 				child.m_GameObject.CollectInChildren(includeInactive, result);
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_Transform; t != null; t = t.m_Parent)
-			{
-				if (t.m_GameObject.activeInHierarchy)
-				{
-					T found = t.m_GameObject.GetComponent<T>();
-					if (found != null)
-						return found;
-				}
-			}
-			return default(T);
-		}
-
 		// Calls the named method on every MonoBehaviour of this object; no error when none has it.
 		public void SendMessage(string methodName, object value = null)
 		{
 			PlayerLoop.SendMessage(this, methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			PlayerLoop.SendMessage(this, methodName, null);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			PlayerLoop.SendMessage(this, methodName, value);
-		}
-
-		// SendMessage to this object and all its descendants.
-		public void BroadcastMessage(string methodName, object parameter = null)
-		{
-			PlayerLoop.SendMessage(this, methodName, parameter);
-			foreach (Transform child in m_Transform.m_Children.ToArray())
-				child.m_GameObject.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage(methodName, null);
 		}
 
 		// An active scene object by name, or by path "parent/child" ("/root/child" from a root).

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27
 	}
 
@@ -86,19 +85,9 @@ namespace UnityEngine
 			return 0f;
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return s_Keys.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return s_KeysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return s_KeysUp.Contains(key);
 		}
 	}
 }

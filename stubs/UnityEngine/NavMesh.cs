@@ -22,7 +22,6 @@ namespace UnityEngine
 		public Vector3 destination
 		{
 			get { return m_HasDestination ? m_Destination : transform.position; }
-			set { SetDestination(value); }
 		}
 
 		// The straight path: from where the agent stands to its destination while it has one.

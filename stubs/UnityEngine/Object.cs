@@ -107,29 +107,9 @@ namespace UnityEngine
 			return result.ToArray();
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Clone(original, null, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			return Clone(original, null, true, position, rotation);
-		}
-
-		public static Object Instantiate(Object original, Transform parent)
-		{
-			return Clone(original, parent, false, Vector3.zero, Quaternion.identity);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Clone(original, null, false, Vector3.zero, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Clone(original, parent, false, Vector3.zero, Quaternion.identity);
 		}
 
 		// Hook for the stand-in's own components: deep-copy private state after a clone's fields were copied.

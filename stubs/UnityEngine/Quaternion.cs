@@ -64,7 +64,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(double radians)
@@ -152,11 +151,6 @@ namespace UnityEngine
 			float sign = Dot(a, b) < 0f ? -1f : 1f;
 			return Normalize(new Quaternion(a.x + (b.x * sign - a.x) * t, a.y + (b.y * sign - a.y) * t,
 				a.z + (b.z * sign - a.z) * t, a.w + (b.w * sign - a.w) * t));
-		}
-
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
 		}
 
 		static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)

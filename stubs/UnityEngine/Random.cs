@@ -10,8 +10,6 @@ namespace UnityEngine
 			s_Random = new System.Random(seed);
 		}
 
-		public static float value { get { return (float)s_Random.NextDouble(); } }
-
 		// A float in [min, max].
 		public static float Range(float min, float max)
 		{

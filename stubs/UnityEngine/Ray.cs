@@ -12,13 +12,8 @@ namespace UnityEngine
 			m_Direction = direction.normalized;
 		}
 
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance)
-		{
-			return m_Origin + m_Direction * distance;
-		}
+		public Vector3 origin { get { return m_Origin; } }
+		public Vector3 direction { get { return m_Direction; } }
 	}
 
 	public struct RaycastHit
@@ -37,9 +32,7 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 		public Vector3 point { get { return m_Point; } }
-		public Vector3 normal { get { return m_Normal; } }
 		public float distance { get { return m_Distance; } }
 	}
 }

@@ -35,12 +35,6 @@ namespace UnityEngine
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 		}
 
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
 		public Texture mainTexture
 		{
 			get { return GetTexture("_MainTex"); }
@@ -80,18 +74,6 @@ namespace UnityEngine
 		public void AddTexture(string name, Texture value)
 		{
 			m_Textures[name] = value;
-		}
-
-		public void SetTexture(string name, Texture value)
-		{
-			m_Textures[name] = value;
-		}
-
-		public Texture GetTexture(string name)
-		{
-			Texture value;
-			m_Textures.TryGetValue(name, out value);
-			return value;
 		}
 	}
 
@@ -136,12 +118,6 @@ namespace UnityEngine
 		{
 			m_PropertyBlock = properties;
 		}
-
-		public void GetPropertyBlock(MaterialPropertyBlock dest)
-		{
-			if (m_PropertyBlock != null)
-				dest.m_Textures = new Dictionary<string, Texture>(m_PropertyBlock.m_Textures);
-		}
 	}
 
 	public class MeshRenderer : Renderer
@@ -151,7 +127,6 @@ namespace UnityEngine
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
 	}
 
 	public class LineRenderer : Renderer
@@ -177,11 +152,6 @@ namespace UnityEngine
 		public void SetPosition(int index, Vector3 position)
 		{
 			m_Positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return m_Positions[index];
 		}
 	}
 }

@@ -10,11 +10,6 @@ namespace UnityEngine
 			return m_Sleeping;
 		}
 
-		public void Sleep()
-		{
-			m_Sleeping = true;
-		}
-
 		public void WakeUp()
 		{
 			m_Sleeping = false;

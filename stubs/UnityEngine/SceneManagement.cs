@@ -20,11 +20,5 @@ namespace UnityEngine.SceneManagement
 		{
 			s_Active = new Scene { name = sceneName, buildIndex = -1 };
 		}
-
-		// There is no build list of scene names here, so the index names the scene.
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			s_Active = new Scene { name = sceneBuildIndex.ToString(), buildIndex = sceneBuildIndex };
-		}
 	}
 }

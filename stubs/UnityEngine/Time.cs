@@ -8,8 +8,6 @@ namespace UnityEngine
 		internal static int s_FrameCount;
 
 		public static float deltaTime { get { return s_DeltaTime; } }
-		public static float time { get { return (float)s_Time; } }
-		public static int frameCount { get { return s_FrameCount; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 	}
 }

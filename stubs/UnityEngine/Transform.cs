@@ -26,7 +26,7 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+		public Vector3 localScale { set { m_LocalScale = value; } }
 
 		public Vector3 position
 		{
@@ -40,7 +40,7 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
 
 		// The scale along each of this object's own axes in world space.
@@ -57,7 +57,6 @@ namespace UnityEngine
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 position)
 		{
@@ -78,27 +77,12 @@ namespace UnityEngine
 			return m_Parent == null ? v : m_Parent.TransformVector(v);
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
 		// Turns the object by 'angle' degrees around the world axis through 'point'.
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
 		}
 
 		public void LookAt(Vector3 worldPosition)
@@ -151,7 +135,6 @@ namespace UnityEngine
 				parent.m_Children.Add(this);
 		}
 
-		public Transform root { get { return m_Parent == null ? this : m_Parent.root; } }
 		public int childCount { get { return m_Children.Count; } }
 
 		public Transform GetChild(int index)
@@ -162,24 +145,6 @@ namespace UnityEngine
 		public int GetSiblingIndex()
 		{
 			return m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (m_Parent == null)
-				return;
-			m_Parent.m_Children.Remove(this);
-			m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
 		}
 
 		// A child by name, or a descendant by path "child/grandchild".
@@ -236,17 +201,6 @@ namespace UnityEngine
 			this.y = y;
 			this.width = width;
 			this.height = height;
-		}
-
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
 	}
 }

@@ -6,14 +6,6 @@ namespace UnityEngine
 {
 	public class Font : Object
 	{
-		public Font()
-		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
-		}
 	}
 }
 
@@ -55,7 +47,6 @@ namespace UnityEngine.UI
 	{
 		public virtual string text { get; set; } = "";
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -87,7 +78,7 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
