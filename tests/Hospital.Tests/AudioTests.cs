@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using RenneVan;
+using UnityEngine;
 using Xunit;
 
 namespace Hospital.Tests
@@ -69,6 +71,23 @@ namespace Hospital.Tests
 			Assert.Contains("mi_pl_heli_in", start);
 			Assert.DoesNotContain("mi_pl_heli_idle", start);
 			Assert.Contains("mi_pl_heli_idle", Run("wait 1\nlook"));
+		}
+
+		[Fact]
+		public void ClicksVaryInPitchAndThePromptSpeaksAfterItsRandomDelay()
+		{
+			Boot("wait 0.1");
+			List<float> pitches = new List<float>();
+			for (int i = 0; i < 3; i++)
+			{
+				AudioManager.Instance.Play(AudioID_Global.ui_pl_clic);
+				Run("wait 0.3");
+				pitches.Add(GameObject.Find("ui_pl_clic").GetComponent<AudioSource>().pitch);
+			}
+			Assert.All(pitches, p => Assert.InRange(p, 0.9f, 1.1f));
+			Assert.NotEqual(pitches[0], pitches[1]);
+			AudioManager.Instance.Play(AudioID_Global.ch_pl_prompt);
+			Assert.Contains("cv_female_prompt0", Run("wait 0.4\nlook"));
 		}
 	}
 }
