@@ -28,6 +28,7 @@ namespace HospitalStart
 			ConnectBones();
 		}
 
+		// The root, full screen and built inactive (its background keeps the taps off the hospital below), and its pages.
 		static T Minigame<T>(int pages, out Transform[] page) where T : MinigameBasePopup
 		{
 			RectTransform rt = UI(typeof(T).Name, null, 512f, 384f, 1024f, 768f);
@@ -45,12 +46,12 @@ namespace HospitalStart
 			return w;
 		}
 
+		// The medal, then the prefab "Windows/<class name>".
 		static void Done(MinigameBasePopup w)
 		{
 			w.m_Complete = Img("Complete", w.transform, 0f, 0f, 1024f, 768f).gameObject;
 			w.m_Complete.SetActive(false);
 			Prefab("Windows/" + w.name, w.gameObject);
-			w.gameObject.SetActive(true);
 		}
 
 		// A picture that takes no taps.
@@ -77,13 +78,12 @@ namespace HospitalStart
 			return a;
 		}
 
-		// A tutorial hand shown by the minigame after a while, swiping the way the finger should go.
-		static GameObject Hand(string name, Transform parent, float x, float y, string swipe, out Animator animator)
+		// A tutorial hand shown by the minigame after a while (hidden until then), swiping the way the finger should go.
+		static GameObject Hand(string name, Transform parent, float x, float y, out Animator animator, params string[] swipes)
 		{
-			Image img = Art(name, parent, x, y, 80f, 80f);
-			animator = Anim(img.gameObject, swipe, 1f);
-			img.gameObject.SetActive(false);
-			return img.gameObject;
+			animator = MgFx(name, parent, x, y, swipes);
+			animator.gameObject.SetActive(false);
+			return animator.gameObject;
 		}
 
 		static Texture2D Pixels(int w, int h, Color c)
@@ -122,7 +122,7 @@ namespace HospitalStart
 			Done(w);
 		}
 
-		// Plug each tube into the socket of its colour: drag Plug_<colour> onto Socket_<colour> (within 40 px).
+		// Plug each tube into the socket of its colour: drag Plug_<colour> onto Socket_<colour> (within half a unit, 38 px).
 		static void Serum()
 		{
 			Transform[] p;
@@ -226,7 +226,7 @@ namespace HospitalStart
 			w.m_Kid = kid.rectTransform;
 			w.m_Filler = Art("Gauge", p[0], 250f, 2f, 40f, 580f);
 			w.m_Marker = Grab("Marker", scale, 100f, 100f, 200f, 30f, w.StartSlideMarker, w.StopSlideMarker);
-			w.m_TutoHand01 = Hand("TutoHand01", scale, 100f, 150f, "Swipe_Up", out w.m_TutoHandAnimator01);
+			w.m_TutoHand01 = Hand("TutoHand01", scale, 100f, 150f, out w.m_TutoHandAnimator01, "Swipe_Up");
 
 			w.m_Ruler = Art("Ruler", p[1], 0f, 220f, 700f, 24f).rectTransform;
 			w.m_BalanceMarker = Art("Needle", p[1], 0f, 100f, 12f, 120f).rectTransform;
@@ -242,7 +242,7 @@ namespace HospitalStart
 			}
 			w.m_Slider_2 = Grab("Slider_2", p[1], 0f, -60f, 60f, 60f, w.StartSlider_2, w.StopSlider_2);
 			w.m_Slider_1 = Grab("Slider_1", p[1], 0f, -200f, 60f, 60f, w.StartSlider_1, w.StopSlider_1);
-			w.m_TutoHand02 = Hand("TutoHand02", p[1], -300f, -200f, "Swipe_Right", out w.m_TutoHandAnimator02);
+			w.m_TutoHand02 = Hand("TutoHand02", p[1], -300f, -200f, out w.m_TutoHandAnimator02, "Swipe_Right");
 			Done(w);
 		}
 

@@ -11,7 +11,6 @@ namespace HospitalStart
 	// floor 2 (y 3.8) spans z 10..16, both x -9..9; the elevator at x -6.8, z 10 joins them.
 	public static partial class HospitalScene
 	{
-		public const int PlayerLayer = 10, FloorLayer = 12, ObstacleLayer = 13, ElevatorLayer = 14, InteractiveLayer = 15;
 		public const float Floor1 = 0f, Floor2 = 3.8f, Row1 = 8f, Row2 = 13.8f;
 
 		public static Camera GameCamera;
@@ -119,9 +118,9 @@ namespace HospitalStart
 		{
 			s_Markers = Root("Markers").transform;
 
-			Slab("Floor1", new Vector3(0f, Floor1, 7f), new Vector3(18f, 0.2f, 6f), FloorLayer);
-			Slab("Floor2", new Vector3(0f, Floor2, 13f), new Vector3(18f, 0.2f, 6f), FloorLayer);
-			Slab("Planter", new Vector3(-3.1f, Floor1 + 0.9f, 5f), new Vector3(0.8f, 0.8f, 0.8f), ObstacleLayer);
+			Slab("Floor1", new Vector3(0f, Floor1, 7f), new Vector3(18f, 0.2f, 6f), InputManager.s_FloorLayer);
+			Slab("Floor2", new Vector3(0f, Floor2, 13f), new Vector3(18f, 0.2f, 6f), InputManager.s_FloorLayer);
+			Slab("Planter", new Vector3(-3.1f, Floor1 + 0.9f, 5f), new Vector3(0.8f, 0.8f, 0.8f), InputManager.s_ObstacleLayer);
 
 			Furniture<FurnitureBehavior>("Reception", FurnitureBehavior.FurnitureType.Reception, 0, new Vector3(-4.4f, Floor1, Row1), new Vector3(1.6f, 1f, 1.2f));
 			Furniture<FurnitureBehavior>("Bed", FurnitureBehavior.FurnitureType.Bed, 0, new Vector3(-1.6f, Floor1, Row1), new Vector3(1.6f, 1f, 1.2f));
@@ -166,7 +165,7 @@ namespace HospitalStart
 		{
 			GameObject go = Root(name, position);
 			Transform t = go.transform;
-			Kit.Box(go, size, InteractiveLayer).center = new Vector3(0f, size.y / 2f, 0f);
+			Kit.Box(go, size, InputManager.s_InteractiveLayer).center = new Vector3(0f, size.y / 2f, 0f);
 			Kit.Add<MeshRenderer>(go);
 
 			GameObject patient = Kit.Obj("Patient", t, new Vector3(0f, 0.6f, 0f));
@@ -212,8 +211,8 @@ namespace HospitalStart
 		{
 			GameObject handle = Kit.Obj("Door", parent, local);
 			Kit.Box(handle, new Vector3(0.5f, 0.9f, 0.2f), 0);
-			Kit.On(handle, EventTriggerType.PointerDown, data => start());
-			Kit.On(handle, EventTriggerType.PointerUp, data => stop());
+			Kit.On(handle, EventTriggerType.PointerDown, start);
+			Kit.On(handle, EventTriggerType.PointerUp, stop);
 			return handle;
 		}
 
@@ -245,7 +244,7 @@ namespace HospitalStart
 		{
 			GameObject go = Root("Elevator", new Vector3(-6.8f, 0.02f, 10f));
 			Transform t = go.transform;
-			Kit.Box(go, new Vector3(1.4f, 2.2f, 1.4f), ElevatorLayer).center = new Vector3(0f, 1.1f, 0f);
+			Kit.Box(go, new Vector3(1.4f, 2.2f, 1.4f), InputManager.s_Elevator).center = new Vector3(0f, 1.1f, 0f);
 			Kit.Add<MeshRenderer>(go);
 			GameObject up = Kit.Obj("ArrowUp", t, new Vector3(0f, 2.6f, -0.7f));
 			GameObject down = Kit.Obj("ArrowDown", t, new Vector3(0f, 2.3f, -0.7f));
@@ -279,7 +278,7 @@ namespace HospitalStart
 		{
 			GameObject go = Root(name, position);
 			go.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-			Kit.Box(go, new Vector3(0.8f, 1.8f, 0.8f), PlayerLayer).center = new Vector3(0f, 0.9f, 0f);
+			Kit.Box(go, new Vector3(0.8f, 1.8f, 0.8f), InputManager.s_PlayerLayer).center = new Vector3(0f, 0.9f, 0f);
 			Kit.Add<Rigidbody>(go);
 			Kit.Add<NavMeshAgent>(go);
 			Animator animator = Kit.Add<Animator>(go);

@@ -116,7 +116,7 @@ namespace HospitalStart
 			bubble.m_AllowMultipleAudio = true;
 			bubble.m_AudioInstanceMax = 3;
 			RandomPitch(Sound(ui.transform, "ui_pl_clic", 0.2f));
-			Asset("Audio/Audio_UI", ui);
+			Kit.Prefab("Audio/Audio_UI", ui);
 			Handler(banks, "Audio_UI", AudioHandler.AudioType.Resource).m_Resource = ui.GetComponent<AudioController>();
 
 			// the scanner bank: the asset bundle's main asset
@@ -125,19 +125,11 @@ namespace HospitalStart
 			Kit.Add<AudioController>(scanner).m_BankName = "Audio_MG12_Scanner";
 			Sound(scanner.transform, "mg12_pl_green", 0.5f);
 			Sound(scanner.transform, "mg12_pl_move", 1f, true);
-			Asset("Audio/Audio_MG12_Scanner", scanner);
+			Kit.Prefab("Audio/Audio_MG12_Scanner", scanner);
 			Handler(banks, "Audio_MG12_Scanner", AudioHandler.AudioType.Bundle).m_BundleName = "Audio_MG12_Scanner";
 
 			OptionsManager options = Manager<OptionsManager>();
 			options.MasterMixer = Resources.Load<AudioMixer>("Audio/Master");
-		}
-
-		// A registered prefab; active, as prefabs are, so its copies wake up.
-		static GameObject Asset(string path, GameObject go)
-		{
-			Kit.Prefab(path, go);
-			go.SetActive(true);
-			return go;
 		}
 
 		static AudioHandler Handler(Transform parent, string bank, AudioHandler.AudioType type)

@@ -20,7 +20,7 @@ namespace HospitalStart
 			need.m_IcoPathOutBounds = Icon("IcoPathOutBounds", bubble);
 			need.m_IcoElevator = Icon("IcoElevator", bubble);
 			need.m_IcoNeed = Icon("IcoNeed", bubble);
-			Asset("Pool/NeedBubble", bubble.gameObject);
+			Kit.Prefab("Pool/NeedBubble", bubble.gameObject);
 
 			RectTransform hand = PrefabUI("TutoHand", 80f, 80f);
 			Kit.Add<Image>(hand.gameObject).raycastTarget = false;
@@ -28,7 +28,7 @@ namespace HospitalStart
 			foreach (string swipe in new[] { "Swipe_Up", "Swipe_Left", "Swipe_Right", "Swipe_Down" })
 				swipes.AddClip(swipe, Loop(Kit.Clip(swipe, 1f)));
 			Kit.Add<TutoHandScript>(hand.gameObject).m_Animator = swipes;
-			Asset("Pool/TutoHand", hand.gameObject);
+			Kit.Prefab("Pool/TutoHand", hand.gameObject);
 
 			foreach (string fx in new[] { "fxMGFail", "fxMGSuccess" })
 			{
@@ -36,7 +36,7 @@ namespace HospitalStart
 				Kit.Add<Image>(effect.gameObject).raycastTarget = false;
 				Kit.Add<Animator>(effect.gameObject).AddClip(fx, Kit.Clip(fx, 1f));
 				ToPool(effect.gameObject, 1.5f);
-				Asset("Pool/" + fx, effect.gameObject);
+				Kit.Prefab("Pool/" + fx, effect.gameObject);
 			}
 
 			// the upgrade burst: its EventAnimator starts the stars, whose clip asks for the ring at 0.6 s
@@ -57,7 +57,7 @@ namespace HospitalStart
 			animator.m_FirstAnimator = Trigger(0, stars, "Burst");
 			animator.m_Animators.Add(Trigger(1, expand, "Expand"));
 			ToPool(upgrade, 2f);
-			Asset("Pool/fxNewUpgrade", upgrade);
+			Kit.Prefab("Pool/fxNewUpgrade", upgrade);
 		}
 
 		static RectTransform PrefabUI(string name, float w, float h)

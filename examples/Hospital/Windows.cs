@@ -45,9 +45,7 @@ namespace HospitalStart
 
 		static void Done(Component window, string folder = "Windows/")
 		{
-			GameObject go = window.gameObject;
-			Prefab(folder + go.name, go);
-			go.SetActive(true);
+			Prefab(folder + window.name, window.gameObject);
 		}
 
 		// A button as the scene had them: an image, its label as first child, pressed down by Btn_RollOverAdjust.

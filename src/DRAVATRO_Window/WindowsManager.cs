@@ -10,7 +10,6 @@ namespace DRAVATRO_Window
 		const string DefaultLayer = "Windows";
 
 		Dictionary<string, Transform> m_Layers = new Dictionary<string, Transform>();
-		List<WindowID.ID> m_IDs = new List<WindowID.ID>();
 		List<Window> m_Windows = new List<Window>();
 
 		public override void Awake()
@@ -42,29 +41,22 @@ namespace DRAVATRO_Window
 			GameObject window = (GameObject)Instantiate(Resources.Load<GameObject>("Windows/" + i_ID));
 			window.name = i_ID.ToString();
 			window.transform.SetParent(m_Layers[i_Layer ?? DefaultLayer], false);
-
-			m_IDs.Add(i_ID);
 			m_Windows.Add(window.GetComponent<Window>());
 		}
 
-		// Closes the topmost open window of that ID
+		// Closes the topmost open window of that ID (a window is named after its ID)
 		public void RemoveWindow(WindowID.ID i_ID)
 		{
-			int index = m_IDs.LastIndexOf(i_ID);
-			if (index >= 0)
+			Window window = m_Windows.FindLast(w => w.name == i_ID.ToString());
+			if (window != null)
 			{
-				m_Windows[index].CloseWindow(false);
+				window.CloseWindow(false);
 			}
 		}
 
 		public void RemoveFromStack(Window i_Window)
 		{
-			int index = m_Windows.IndexOf(i_Window);
-			if (index >= 0)
-			{
-				m_IDs.RemoveAt(index);
-				m_Windows.RemoveAt(index);
-			}
+			m_Windows.Remove(i_Window);
 		}
 	}
 }

@@ -25,17 +25,17 @@ namespace RenvoTec
 
 		public static void Write(BinaryWriter aOutput, T aValue)
 		{
-			switch ((object)aValue)
+			if (typeof(T) == typeof(bool))
 			{
-				case bool l_Bool:
-					aOutput.Write(l_Bool);
-					break;
-				case int l_Int:
-					aOutput.Write(l_Int);
-					break;
-				default:
-					aOutput.Write((string)(object)aValue);
-					break;
+				aOutput.Write((bool)(object)aValue);
+			}
+			else if (typeof(T) == typeof(int))
+			{
+				aOutput.Write((int)(object)aValue);
+			}
+			else
+			{
+				aOutput.Write((string)(object)aValue);
 			}
 		}
 	}

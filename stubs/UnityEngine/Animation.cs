@@ -23,18 +23,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour behaviour in target.GetComponents<MonoBehaviour>())
 			{
-				MethodInfo method = null;
-				for (Type type = behaviour.GetType(); type != typeof(MonoBehaviour) && method == null; type = type.BaseType)
-				{
-					foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (m.Name == functionName && m.GetParameters().Length <= 1)
-						{
-							method = m;
-							break;
-						}
-					}
-				}
+				MethodInfo method = PlayerLoop.FindMethod(behaviour.GetType(), functionName, true);
 				if (method == null)
 					continue;
 				object[] args = null;
@@ -53,7 +42,7 @@ namespace UnityEngine
 						arg = this;
 					args = new object[] { arg };
 				}
-				method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, args, null);
+				PlayerLoop.Call(behaviour, method, args);
 			}
 		}
 	}
@@ -73,7 +62,7 @@ namespace UnityEngine
 		// Sends the events whose time lies in [from, to), and those at the clip's end once it is reached.
 		internal void SendEvents(float from, float to, GameObject target)
 		{
-			foreach (AnimationEvent evt in m_Events.ToArray())
+			foreach (AnimationEvent evt in m_Events)
 			{
 				if (evt.time >= from && (evt.time < to || (to >= length && evt.time <= length)))
 					evt.Send(target);

@@ -15,9 +15,6 @@ namespace UnityEngine
 	{
 		internal string m_Name;
 
-		public float length;
-		public float normalizedTime;
-
 		public bool IsName(string name)
 		{
 			return m_Name == name;
@@ -90,16 +87,7 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			AnimatorStateInfo info = new AnimatorStateInfo();
-			info.m_Name = m_State;
-			if (m_Clips.ContainsKey(m_State ?? ""))
-			{
-				AnimationClip clip = m_Clips[m_State];
-				info.length = clip.length;
-				float time = m_Playing != null ? m_Playing.time : clip.length;
-				info.normalizedTime = clip.length > 0f ? time / clip.length : 1f;
-			}
-			return info;
+			return new AnimatorStateInfo { m_Name = m_State };
 		}
 
 		// As in Unity, a copy starts with the same clips and fresh parameters, in no state.

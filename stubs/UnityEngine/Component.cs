@@ -16,7 +16,8 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
 
 		// The stand-in's own components (Animator, Animation, NavMeshAgent, AudioSource...) do their per-frame work here;
-		// PlayerLoop calls it after LateUpdate on every component in the scene, active or not (each checks for itself).
+		// PlayerLoop calls it after LateUpdate on every enabled component of the objects active in the scene, as Unity
+		// updates only those.
 		internal virtual void EngineUpdate()
 		{
 		}
@@ -102,11 +103,5 @@ namespace UnityEngine
 			m_Owner = owner;
 			m_Stack.Push(routine);
 		}
-	}
-
-	// A yield value that keeps a coroutine waiting while KeepWaiting is true (WWW implements it).
-	internal interface IEngineYield
-	{
-		bool KeepWaiting { get; }
 	}
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
 		static bool s_PressedUp;
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
-		static HashSet<KeyCode> s_KeysUp = new HashSet<KeyCode>();
 
 		// Host API: where the finger is and whether it touches the screen (takes effect at the next frame).
 		public static void SetMouse(Vector3 position, bool pressed)
@@ -41,6 +40,7 @@ namespace UnityEngine
 		// Called by PlayerLoop.Reset: no finger, no key.
 		internal static void Clear()
 		{
+			s_FedPosition = s_Position = Vector3.zero;
 			s_FedPressed = s_Pressed = false;
 			s_FedKeys.Clear();
 			s_Keys.Clear();
@@ -55,8 +55,6 @@ namespace UnityEngine
 			s_Pressed = s_FedPressed;
 			s_KeysDown = new HashSet<KeyCode>(s_FedKeys);
 			s_KeysDown.ExceptWith(s_Keys);
-			s_KeysUp = new HashSet<KeyCode>(s_Keys);
-			s_KeysUp.ExceptWith(s_FedKeys);
 			s_Keys = new HashSet<KeyCode>(s_FedKeys);
 		}
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		string m_Name = "";
 		internal bool m_Destroyed;
-		internal bool m_DestroyQueued;
 
 		public string name
 		{
@@ -51,7 +50,7 @@ namespace UnityEngine
 			return !(x == y);
 		}
 
-		// Destroyed at the end of the frame (or once t seconds have passed).
+		// Destroyed at the end of the frame (or once t seconds have passed); the earliest of several calls wins.
 		public static void Destroy(Object obj)
 		{
 			Destroy(obj, 0f);
@@ -59,9 +58,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj, float t)
 		{
-			if (IsNull(obj) || obj.m_DestroyQueued)
-				return;
-			PlayerLoop.QueueDestroy(obj, t);
+			if (!IsNull(obj))
+				PlayerLoop.QueueDestroy(obj, t);
 		}
 
 		// Scenes are never unloaded in the stand-in, so every object already survives.
@@ -109,7 +107,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Clone(original, null, false, Vector3.zero, Quaternion.identity);
+			return (T)Clone(original);
 		}
 
 		// Hook for the stand-in's own components: deep-copy private state after a clone's fields were copied.
@@ -119,14 +117,13 @@ namespace UnityEngine
 
 		// ---- cloning ----------------------------------------------------------------------------------
 
-		static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+		static Object Clone(Object original)
 		{
 			GameObject sourceRoot = original as GameObject ?? (original as Component)?.gameObject;
 			if (sourceRoot == null)
 			{
 				Object copy = (Object)original.MemberwiseClone();
 				copy.m_Destroyed = false;
-				copy.m_DestroyQueued = false;
 				copy.m_Name = original.m_Name + "(Clone)";
 				copy.OnCloned();
 				return copy;
@@ -143,17 +140,11 @@ namespace UnityEngine
 			foreach (Object copy in map.Values)
 				copy.OnCloned();
 
-			if (parent != null)
-				root.transform.SetParent(parent, false);
-			else if (!placed && sourceRoot.transform.parent != null)
+			// the copy is a root, where the original is in the world
+			if (sourceRoot.transform.parent != null)
 			{
 				root.transform.position = sourceRoot.transform.position;
 				root.transform.rotation = sourceRoot.transform.rotation;
-			}
-			if (placed)
-			{
-				root.transform.position = position;
-				root.transform.rotation = rotation;
 			}
 			root.SetActive(sourceRoot.m_ActiveSelf);
 			return map[original];
@@ -198,9 +189,9 @@ namespace UnityEngine
 			Assembly engine = typeof(Object).Assembly;
 			for (Type t = source.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
+				bool builtIn = t.Assembly == engine;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool builtIn = t.Assembly == engine;
 					if (!builtIn && !IsSerialized(f))
 						continue;
 					f.SetValue(copy, CopyValue(f.GetValue(source), map, builtIn, 0));

@@ -60,9 +60,13 @@ namespace UnityEngine
 			CallOnRunning("LateUpdate");
 			for (int i = 0; i < s_Objects.Count; i++)
 			{
-				foreach (Component c in s_Objects[i].m_Components.ToArray())
+				GameObject go = s_Objects[i];
+				if (!go.activeInHierarchy)
+					continue;
+				for (int j = 0; j < go.m_Components.Count; j++)
 				{
-					if (c.m_Destroyed)
+					Component c = go.m_Components[j];
+					if (c.m_Destroyed || (c is Behaviour b && !b.m_IsEnabled))
 						continue;
 					try
 					{
@@ -130,7 +134,7 @@ namespace UnityEngine
 		// ---- messages ---------------------------------------------------------------------------------
 
 		// The most derived declaration of a method with that name (any access), as Unity finds messages.
-		static MethodInfo FindMethod(Type type, string name, bool allowArgument)
+		internal static MethodInfo FindMethod(Type type, string name, bool allowArgument)
 		{
 			if (s_Methods.TryGetValue((type, name, allowArgument), out MethodInfo found))
 				return found;
@@ -150,17 +154,16 @@ namespace UnityEngine
 			return found;
 		}
 
-		static bool Call(Object target, MethodInfo method, object argument)
+		// An exception thrown by the method is logged, as Unity logs it, and the caller goes on.
+		internal static void Call(Object target, MethodInfo method, object[] arguments)
 		{
 			try
 			{
-				method.Invoke(target, method.GetParameters().Length == 0 ? null : new[] { argument });
-				return true;
+				method.Invoke(target, arguments);
 			}
 			catch (TargetInvocationException e)
 			{
 				Console.Error.WriteLine(e.InnerException);
-				return false;
 			}
 		}
 
@@ -179,7 +182,7 @@ namespace UnityEngine
 				{
 					MethodInfo method = FindMethod(c.GetType(), message, true);
 					if (method != null)
-						Call(c, method, value);
+						Call(c, method, method.GetParameters().Length == 0 ? null : new[] { value });
 				}
 			}
 		}
@@ -262,7 +265,9 @@ namespace UnityEngine
 			due.Sort((a, b) => a.time.CompareTo(b.time));
 			foreach (Invocation invocation in due)
 			{
-				s_Invokes.Remove(invocation);
+				// one cancelled by an earlier call of this frame does not run
+				if (!s_Invokes.Remove(invocation))
+					continue;
 				MonoBehaviour target = invocation.target;
 				if (target.m_Destroyed)
 					continue;
@@ -294,8 +299,6 @@ namespace UnityEngine
 					return Time.s_Time + 1e-6 >= c.m_WaitUntil;
 				case Coroutine other:
 					return other.m_Done;
-				case IEngineYield engineYield:
-					return !engineYield.KeepWaiting;
 				default:
 					return true;
 			}
@@ -354,12 +357,12 @@ namespace UnityEngine
 
 		internal static void QueueDestroy(Object obj, float delay)
 		{
-			obj.m_DestroyQueued = true;
 			s_DestroyQueue.Add(new PendingDestroy { obj = obj, time = Time.s_Time + delay });
 		}
 
 		static void ProcessDestroys(bool all)
 		{
+			bool destroyed = false;
 			for (int i = 0; i < s_DestroyQueue.Count; i++)
 			{
 				PendingDestroy pending = s_DestroyQueue[i];
@@ -367,7 +370,10 @@ namespace UnityEngine
 					continue;
 				s_DestroyQueue.RemoveAt(i--);
 				DestroyNow(pending.obj);
+				destroyed = true;
 			}
+			if (!destroyed)
+				return;
 			s_Objects.RemoveAll(go => go.m_Destroyed);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 			s_Invokes.RemoveAll(inv => inv.target.m_Destroyed);

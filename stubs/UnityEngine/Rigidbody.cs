@@ -3,16 +3,14 @@ namespace UnityEngine
 {
 	public class Rigidbody : Component
 	{
-		bool m_Sleeping;
-
+		// With no simulation a body never comes to rest, so it is never asleep.
 		public bool IsSleeping()
 		{
-			return m_Sleeping;
+			return false;
 		}
 
 		public void WakeUp()
 		{
-			m_Sleeping = false;
 		}
 	}
 }

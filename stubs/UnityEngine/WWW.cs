@@ -23,26 +23,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class WWW : IEngineYield
+	// The file is read at once, so the download is done when made; a coroutine waiting on it resumes next frame.
+	public class WWW
 	{
-		public string url { get; private set; }
 		public string error { get; private set; }
 		public AssetBundle assetBundle { get; private set; }
 
-		// The file is read at once, so the download is done when made; a coroutine waiting on it resumes next frame.
-		public bool isDone { get { return true; } }
-
-		bool IEngineYield.KeepWaiting { get { return !isDone; } }
-
-		WWW(string url)
+		WWW()
 		{
-			this.url = url;
 		}
 
 		// There is no cache: the bundle is read again whatever the version.
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
-			WWW www = new WWW(url);
+			WWW www = new WWW();
 			string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
 			if (!Path.IsPathRooted(path))
 				path = Path.Combine(AppContext.BaseDirectory, path);
