@@ -15,6 +15,13 @@ public class SaveGameManager : Singleton<SaveGameManager>
 	int m_CurrentFileVersion = FileVersion;
 	Dictionary<string, SaveCallback> m_SaveCallbacks = new Dictionary<string, SaveCallback>();
 
+	// Survives scene loads, as OptionsManager, which registers once, does
+	public override void Awake()
+	{
+		m_DontDestroyOnLoad = true;
+		base.Awake();
+	}
+
 	// Loads the registrant's save file, or resets it when there is none
 	public void Register(string aName, LoadCallback aLoad, SaveCallback aSave, ResetCallback aReset)
 	{

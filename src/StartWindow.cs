@@ -16,7 +16,7 @@ public class StartWindow : Window
 		base.Start();
 
 		m_TitleLabel.text = Singleton<LocalizationManager>.Instance.GetString("id_Splash_Title");
-		m_TapToStartLabel.text = Singleton<LocalizationManager>.Instance.GetString("id_Splash_TapToStart");
+		m_TapToStartLabel.text = Singleton<LocalizationManager>.Instance.GetString("id_Splash_TapToStart_web");
 
 		Singleton<CameraManager>.Instance.StartIntro();
 	}

@@ -4,13 +4,14 @@ using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using DRAVATRO_Window;
 
 namespace HospitalStart
 {
 	// The device: runs the player loop at 30 frames a second, is the touch screen and the back key, and tells what the
 	// screen shows. Commands (one a line, '#' starts a comment): wait S, down X Y, move X Y, up, tap X Y, press NAME,
-	// click NAME, back, open WINDOW, where NAME, look, quit.
+	// click NAME, back, wheel N, open WINDOW, where NAME, look, quit.
 	public static class Game
 	{
 		const float FrameTime = 1f / 30f;
@@ -36,6 +37,7 @@ namespace HospitalStart
 			s_Pressed = false;
 			Input.SetMouse(s_Finger, false);
 			Input.SetKey(KeyCode.Escape, false);
+			SceneManager.Register(SceneID.ID.Hospital.ToString(), HospitalScene.Build);
 			HospitalScene.Build();
 			s_Healed = ProgressionManager.Instance.PatientSave;
 			Frame();
@@ -82,6 +84,10 @@ namespace HospitalStart
 					Input.SetKey(KeyCode.Escape, true);
 					Frame();
 					Input.SetKey(KeyCode.Escape, false);
+					Frame();
+					break;
+				case "wheel":
+					Input.SetScrollWheel(Number(words[1]));
 					Frame();
 					break;
 				case "open":

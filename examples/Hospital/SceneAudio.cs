@@ -34,7 +34,7 @@ namespace HospitalStart
 			for (int i = 1; i <= 6; i++)
 				Pick(steps, Sound(steps.transform, "ch_pl_footsteps0" + i, 0.25f));
 			AudioRandomStart prompt = Composite<AudioRandomStart>(c, "ch_pl_prompt");
-			prompt.m_StartTime = 0f;
+			prompt.m_StartTime = 0.2f;
 			prompt.m_RandomPart = 0.3f;
 			AudioRandom voice = Composite<AudioRandom>(prompt.transform, "cv_female_prompt");
 			for (int i = 1; i <= 6; i++)

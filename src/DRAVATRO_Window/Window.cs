@@ -35,8 +35,7 @@ namespace DRAVATRO_Window
 			CloseWindow(false);
 		}
 
-		// Takes the window off WindowsManager's stack and destroys it (at the end of the frame);
-		// the game always passes false for i_Immediate: no closing animation to skip
+		// Takes the window off WindowsManager's stack and destroys it (at the end of the frame)
 		public void CloseWindow(bool i_Immediate)
 		{
 			Singleton<WindowsManager>.Instance.RemoveFromStack(this);

@@ -35,8 +35,8 @@ namespace DRAVATRO_Window
 			}
 		}
 
-		// i_Layer null = "Windows"; the game passes 0, null and 0 for the other arguments, which are not used
-		public void PushWindow(WindowID.ID i_ID, int i_Unused1 = 0, object i_Unused2 = null, string i_Layer = null, int i_Unused3 = 0)
+		// i_Layer null = "Windows"
+		public void PushWindow(WindowID.ID i_ID, int i_Param = 0, object i_Data = null, string i_Layer = null, int i_Order = 0)
 		{
 			GameObject window = (GameObject)Instantiate(Resources.Load<GameObject>("Windows/" + i_ID));
 			window.name = i_ID.ToString();

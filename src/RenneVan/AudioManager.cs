@@ -18,6 +18,7 @@ namespace RenneVan
 
         private Dictionary<AudioBankID,  AudioHandler> m_AudioHandler = new Dictionary<AudioBankID,  AudioHandler>();
         private Dictionary<AudioID_Global, AudioBankID> m_UnifyAudioID = new Dictionary<AudioID_Global, AudioBankID>();
+        private Dictionary<AudioBankID, bool> m_BankMuted = new Dictionary<AudioBankID, bool>();
 
         private bool m_AllSoundsModified;
 
@@ -47,6 +48,10 @@ namespace RenneVan
                 if (!m_AudioHandler.ContainsKey(id))
                 {
                     m_AudioHandler.Add(id, i_AudioHandler);
+                    if (m_BankMuted.ContainsKey(id))
+                    {
+                        MuteHandler(i_AudioHandler, m_BankMuted[id]);
+                    }
 
                     foreach (AudioID_Global soundID in i_AudioHandler.m_controller.m_AudioEvents.Keys)
                     {
@@ -294,6 +299,7 @@ namespace RenneVan
 
         public void MuteBank(AudioBankID i_BankName, bool i_Mute)
         {
+            m_BankMuted[i_BankName] = i_Mute;
             if (m_AudioHandler.ContainsKey(i_BankName))
             {
                 MuteHandler(m_AudioHandler[i_BankName], i_Mute);

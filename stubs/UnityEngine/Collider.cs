@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Collider : Component
 	{
-		public bool enabled { get; } = true;
 	}
 
 	public class BoxCollider : Collider

@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
+		internal bool m_DontDestroyOnLoad;
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }

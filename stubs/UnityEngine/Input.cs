@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input fed by the host (one finger as mouse button 0, and keys), read per frame.
+// Stand-in for the Unity engine: Input fed by the host (one finger as mouse button 0, the mouse wheel and keys), read per frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,12 +12,14 @@ namespace UnityEngine
 	{
 		static Vector3 s_FedPosition;
 		static bool s_FedPressed;
+		static float s_FedWheel;
 		static HashSet<KeyCode> s_FedKeys = new HashSet<KeyCode>();
 
 		static Vector3 s_Position;
 		static bool s_Pressed;
 		static bool s_PressedDown;
 		static bool s_PressedUp;
+		static float s_Wheel;
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>();
 
@@ -26,6 +28,12 @@ namespace UnityEngine
 		{
 			s_FedPosition = position;
 			s_FedPressed = pressed;
+		}
+
+		// Host API: the mouse wheel turned by that much for the next frame (about 0.1 a notch; positive is away from the user).
+		public static void SetScrollWheel(float delta)
+		{
+			s_FedWheel = delta;
 		}
 
 		// Host API: a key held or released (takes effect at the next frame).
@@ -37,11 +45,12 @@ namespace UnityEngine
 				s_FedKeys.Remove(key);
 		}
 
-		// Called by PlayerLoop.Reset: no finger, no key.
+		// Called by PlayerLoop.Reset: no finger, no wheel, no key.
 		internal static void Clear()
 		{
 			s_FedPosition = s_Position = Vector3.zero;
 			s_FedPressed = s_Pressed = false;
+			s_FedWheel = s_Wheel = 0f;
 			s_FedKeys.Clear();
 			s_Keys.Clear();
 		}
@@ -53,6 +62,8 @@ namespace UnityEngine
 			s_PressedDown = s_FedPressed && !s_Pressed;
 			s_PressedUp = !s_FedPressed && s_Pressed;
 			s_Pressed = s_FedPressed;
+			s_Wheel = s_FedWheel;
+			s_FedWheel = 0f;
 			s_KeysDown = new HashSet<KeyCode>(s_FedKeys);
 			s_KeysDown.ExceptWith(s_Keys);
 			s_Keys = new HashSet<KeyCode>(s_FedKeys);
@@ -77,10 +88,10 @@ namespace UnityEngine
 			return button == 0 && s_PressedUp;
 		}
 
-		// The touch screen has no wheel or stick: every axis stays at rest.
+		// The mouse wheel's axis; there is no stick, so the other axes stay at rest.
 		public static float GetAxis(string axisName)
 		{
-			return 0f;
+			return axisName == "Mouse ScrollWheel" ? s_Wheel : 0f;
 		}
 
 		public static bool GetKeyDown(KeyCode key)

@@ -62,9 +62,13 @@ namespace UnityEngine
 				PlayerLoop.QueueDestroy(obj, t);
 		}
 
-		// Scenes are never unloaded in the stand-in, so every object already survives.
+		// The object's root and everything under it survive scene loads.
 		public static void DontDestroyOnLoad(Object target)
 		{
+			GameObject go = target as GameObject ?? ((Component)target).gameObject;
+			while (go.m_Transform.m_Parent != null)
+				go = go.m_Transform.m_Parent.m_GameObject;
+			go.m_DontDestroyOnLoad = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: raycasts against the enabled BoxColliders of objects active in the scene.
+// Stand-in for the Unity engine: raycasts against the BoxColliders of objects active in the scene.
 namespace UnityEngine
 {
 	public static class Physics
@@ -9,7 +9,7 @@ namespace UnityEngine
 			bool found = false;
 			foreach (BoxCollider collider in Object.FindObjectsOfType<BoxCollider>())
 			{
-				if (!collider.enabled || (layerMask & (1 << collider.gameObject.layer)) == 0)
+				if ((layerMask & (1 << collider.gameObject.layer)) == 0)
 					continue;
 				RaycastHit hit;
 				if (collider.Raycast(ray, out hit, maxDistance) && (!found || hit.distance < hitInfo.distance))

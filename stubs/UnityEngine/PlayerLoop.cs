@@ -79,6 +79,24 @@ namespace UnityEngine
 				}
 			}
 			ProcessDestroys(false);
+			if (SceneManagement.SceneManager.s_Loading != null)
+				LoadScene();
+		}
+
+		// The scene's root objects are destroyed (OnDisable, OnDestroy), but those given to DontDestroyOnLoad, then the
+		// host builds the scene loaded; copies it brings that destroy themselves on Awake go before their Start.
+		static void LoadScene()
+		{
+			string scene = SceneManagement.SceneManager.s_Loading;
+			SceneManagement.SceneManager.s_Loading = null;
+			foreach (GameObject go in s_Objects.ToArray())
+			{
+				if (go.m_Transform.m_Parent == null && !go.m_DontDestroyOnLoad)
+					QueueDestroy(go, 0f);
+			}
+			ProcessDestroys(false);
+			SceneManagement.SceneManager.s_Scenes[scene]();
+			ProcessDestroys(false);
 		}
 
 		// OnApplicationQuit to every MonoBehaviour of the scene's active objects.
@@ -112,6 +130,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Coroutines.Clear();
 			s_DestroyQueue.Clear();
+			SceneManagement.SceneManager.s_Loading = null;
 			Resources.s_Assets.Clear();
 			Input.Clear();
 			UnityEngine.EventSystems.EventSystem.s_Pointer = null;

@@ -133,15 +133,11 @@ namespace UnityEngine
 	{
 		Vector3[] m_Positions = new Vector3[2];
 
-		public float startWidth { get; private set; } = 1f;
-		public float endWidth { get; private set; } = 1f;
-
 		public int positionCount { get { return m_Positions.Length; } }
 
+		// The line's look is not drawn by the stand-in.
 		public void SetWidth(float start, float end)
 		{
-			startWidth = start;
-			endWidth = end;
 		}
 
 		public void SetVertexCount(int count)

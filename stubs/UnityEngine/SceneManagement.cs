@@ -1,24 +1,27 @@
-// Stand-in for the Unity engine: SceneManager records the scene loaded (the host builds scene content itself).
+// Stand-in for the Unity engine: SceneManager loads a scene at the end of the frame; the host builds its objects.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
-		static Scene s_Active = new Scene { name = "", buildIndex = 0 };
+		internal static readonly Dictionary<string, Action> s_Scenes = new Dictionary<string, Action>();
+		internal static string s_Loading;
 
-		public static Scene GetActiveScene()
+		// Host API: what builds the objects of the named scene.
+		public static void Register(string sceneName, Action build)
 		{
-			return s_Active;
+			s_Scenes[sceneName] = build;
 		}
 
+		// At the end of the frame the scene's objects go, but those given to DontDestroyOnLoad, and the named scene is built.
 		public static void LoadScene(string sceneName)
 		{
-			s_Active = new Scene { name = sceneName, buildIndex = -1 };
+			if (s_Scenes.ContainsKey(sceneName))
+				s_Loading = sceneName;
+			else
+				Console.Error.WriteLine("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
 		}
 	}
 }

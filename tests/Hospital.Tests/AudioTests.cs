@@ -87,7 +87,8 @@ namespace Hospital.Tests
 			Assert.All(pitches, p => Assert.InRange(p, 0.9f, 1.1f));
 			Assert.NotEqual(pitches[0], pitches[1]);
 			AudioManager.Instance.Play(AudioID_Global.ch_pl_prompt);
-			Assert.Contains("cv_female_prompt0", Run("wait 0.4\nlook"));
+			Assert.DoesNotContain("cv_female_prompt0", Run("wait 0.1\nlook"));
+			Assert.Contains("cv_female_prompt0", Run("wait 0.5\nlook"));
 		}
 	}
 }

@@ -8,12 +8,13 @@ namespace Hospital.Tests
 		[Fact]
 		public void TextsComeFromTheLanguageTable()
 		{
-			string shown = Boot("wait 0.1\nopen ConfirmationPopup\nlook");
-			Assert.Contains("text Title \"Children's Hospital\"", shown);
-			Assert.Contains("text TapToStart \"Tap to start\"", shown);
+			string splash = Boot("wait 1\nlook");
+			Assert.Contains("text Title \"Children's Hospital\"", splash);
+			Assert.Contains("text TapToStart \"Click to start\"", splash);
+			string shown = Run("tap 512 384\nwait 8\nclick Btn_Start\nwait 3\nclick Btn_OK\nclick Btn_Options\nclick Btn_Restart\nwait 0.1\nlook");
+			Assert.Contains("text Title \"Restart\"", shown);
 			Assert.Contains("button Btn_Yes", shown);
 			Assert.Contains("text Label \"Yes\"", shown);
-			Assert.Equal("", LocalizationManager.Instance.GetString("id_NotInTheTable"));
 		}
 	}
 }

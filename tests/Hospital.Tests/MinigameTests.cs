@@ -11,8 +11,8 @@ namespace Hospital.Tests
 	{
 		// The HUD with both tutorials read and the first patient waiting at the Reception; that furniture's treatment
 		// started with this minigame as FurnitureBehavior starts it (None: the furniture's own StartTreatment picks one);
-		// the instructions' Start pressed: the minigame is on the screen.
-		string Open(Type type)
+		// the instructions (with that title, when given) read and their Start pressed: the minigame is on the screen.
+		string Open(Type type, string title = null)
 		{
 			Start();
 			Run("click Btn_OK\nwait 10\nclick Btn_OK");
@@ -21,7 +21,10 @@ namespace Hospital.Tests
 				reception.StartTreatment();
 			else
 				GameplayManager.Instance.StartTreatment(reception, type);
-			return Run("wait 1.5\nclick Btn_Start\nwait 1\nlook");
+			string presented = Run("wait 1.5\nlook");
+			if (title != null)
+				Assert.Contains("text Title \"" + title + "\"", presented);
+			return Run("click Btn_Start\nwait 1\nlook");
 		}
 
 		// Where the screen shows that object ("NAME at X Y" or "image NAME X Y").
@@ -52,14 +55,15 @@ namespace Hospital.Tests
 		[Fact]
 		public void BandagesRubbedOn()
 		{
-			Open(Type.Bandages);
+			Assert.Contains("progress 0/1 bar 0.00", Open(Type.Bandages, "Bandages"));
 			Assert.Contains("close mgBandages\nhealed 1\n", Run("down 282 334\nmove 742 334\nmove 742 434\nmove 282 434\nup\nwait 4"));
+			Assert.Contains("progress 1/1 bar 1.00", Run("wait 2\nlook"));
 		}
 
 		[Fact]
 		public void SerumEachPlugInItsColour()
 		{
-			Open(Type.Serum);
+			Open(Type.Serum, "Serum");
 			string plug = "";
 			foreach (string colour in new[] { "Red", "Green", "Yellow" })
 			{
@@ -72,7 +76,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void CheckupEyesPumpThermometer()
 		{
-			Open(Type.Checkup);
+			Open(Type.Checkup, "Checkup");
 			Run("press Stick\nmove 200 300\nmove 800 300\nup\nwait 3");
 			Run(string.Concat(System.Linq.Enumerable.Repeat("click Pump\n", 11)) + "wait 3");
 			int[] mouth = Where("Mouth");
@@ -83,7 +87,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void HeartbeatFourBeatsInTheTarget()
 		{
-			int target = At(Open(Type.Hearbeat), "Target")[0];
+			int target = At(Open(Type.Hearbeat, "Heartbeat"), "Target")[0];
 			string shown = "";
 			for (int beat = 0; beat < 4; beat++)
 			{
@@ -97,7 +101,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void MeasurementsHeightThenWeight()
 		{
-			Open(Type.Mesurements);
+			Open(Type.Mesurements, "Height and Weight");
 			Run("press Marker\nmove 612 " + Where("Head")[1] + "\nup\nwait 3");
 			Run("press Slider_2\nmove " + Where("Tens7")[0] + " 324\nup");
 			int[] needle = Where("Needle"), tip = Where("Tip");
@@ -110,7 +114,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void ConnectBonesTurnedToMeet()
 		{
-			Open(Type.ConnectBones);
+			Open(Type.ConnectBones, "Broken Bone");
 			Assert.Contains("close mgConnectBones\nhealed 1\n", Run("press Bone1\nmove 562 400\nup\npress Bone2\nmove 462 368\nup\nwait 4"));
 		}
 
@@ -118,7 +122,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SortingFilesEachInItsFolder()
 		{
-			string shown = Open(Type.SortingFiles), moves = "";
+			string shown = Open(Type.SortingFiles, "Sort the Files"), moves = "";
 			foreach (Match file in Regex.Matches(shown, @"image File(\d) .*\n\s*image Icon \S+ \S+ Folder(\d)"))
 			{
 				int[] folder = At(shown, "Folder" + file.Groups[2].Value + "Closed");
@@ -131,7 +135,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void DrawingBloodFillAndEmpty()
 		{
-			Open(Type.DrawingBlood);
+			Open(Type.DrawingBlood, "Blood Test");
 			Run("press Syringe\nmove 520 100\nmove 840 100\nup\nwait 1.5");
 			Assert.Contains("close mgDrawingBloodPopup\nhealed 1\n", Run("press Syringe\nmove 762 150\nup\nwait 3.5"));
 		}
@@ -139,7 +143,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void WashHandSoapRinseDry()
 		{
-			Open(Type.WashHand);
+			Open(Type.WashHand, "Wash Your Hands");
 			Assert.Contains("close mgWashHand\nhealed 1\n", Run(WashHands));
 		}
 
@@ -151,7 +155,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void RemoveCastLiftThenCut()
 		{
-			Open(Type.RemoveCast);
+			Open(Type.RemoveCast, "Remove the Cast");
 			Run("down 312 364\nmove 392 444\nmove 312 524\nmove 232 444\nmove 255 387\nup\nwait 3");
 			string cut = "press Scissors\n";
 			for (int dot = 1; dot <= 5; dot++)
@@ -163,7 +167,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void FindBrokenBonesScanBoth()
 		{
-			MatchCollection broken = Regex.Matches(Open(Type.FindBrokenBones), @"image \w+Broken (\d+) (\d+)");
+			MatchCollection broken = Regex.Matches(Open(Type.FindBrokenBones, "X-Ray"), @"image \w+Broken (\d+) (\d+)");
 			string scan = "down 600 300\n";
 			foreach (Match bone in broken)
 				scan += "move " + (int.Parse(bone.Groups[1].Value) + 75) + " " + (int.Parse(bone.Groups[2].Value) - 75) + "\n";
@@ -174,7 +178,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void PrepScannerBothLamps()
 		{
-			Open(Type.PrepScanner);
+			Open(Type.PrepScanner, "Scanner");
 			int[] slider = Where("Slider"), cog = Where("Cog");
 			Run("press Slider");
 			Until(i => "move " + slider[0] + " " + (slider[1] + 10 * i) + "\nlook", s => s.Contains("Light1On"), 41);

@@ -6,16 +6,22 @@ namespace Hospital.Tests
 	// Job 23: the options popup: sound, music, help, credits, restart.
 	public class OptionsTests : Play
 	{
+		// The patients waiting and the ambulance that brought one go with the restart.
 		[Fact]
 		public void RestartAfterConfirmationStartsTheHospitalOver()
 		{
-			Saved(2);
+			Saved(3);
 			Start();
+			string before = Run("wait 9\nlook");
+			Assert.Contains("furniture Reception patient yes", before);
+			Assert.Contains("furniture Ambulance patient yes", before);
 			Assert.Contains("text Title \"Restart\"", Run("click Btn_Options\nclick Btn_Restart\nwait 0.1\nlook"));
 			string shown = Run("click Btn_Yes\nwait 1\nlook");
 			Assert.Contains("close OptionPopup", shown);
 			Assert.DoesNotContain("nurse Nurse", shown);
 			Assert.DoesNotContain("furniture BabyBed", shown);
+			Assert.DoesNotContain("furniture Ambulance", shown);
+			Assert.DoesNotContain("patient yes", shown);
 		}
 
 		[Fact]

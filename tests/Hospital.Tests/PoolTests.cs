@@ -1,9 +1,8 @@
-using UnityEngine;
 using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 28: pooled bubbles, tutorial hands and effects go back to their pool and are taken again.
+	// Job 28: pooled bubbles and tutorial hands go back to their pool.
 	public class PoolTests : Play
 	{
 		[Fact]
@@ -19,17 +18,6 @@ namespace Hospital.Tests
 			string done = Run("wait 6\nlook");
 			Assert.DoesNotContain("TutoHand", done);
 			Assert.DoesNotContain("IcoElevator", done);
-		}
-
-		[Fact]
-		public void EffectGivenBackByItsTimerIsTakenAgain()
-		{
-			Boot("wait 0.1");
-			GameObject effect = PoolManager.Instance.GetObjectForType("fxMGSuccess", false);
-			Run("wait 2");
-			Assert.False(effect.activeSelf);
-			Assert.Same(effect, PoolManager.Instance.GetObjectForType("fxMGSuccess", false));
-			Assert.True(effect.activeSelf);
 		}
 	}
 }

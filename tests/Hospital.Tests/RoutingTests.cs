@@ -11,7 +11,8 @@ namespace Hospital.Tests
 		{
 			Saved(0);
 			Start();
-			Assert.Matches(@"route \d+ points walkable", Run("press Doctor\nmove 600 250\nlook"));
+			Match route = Regex.Match(Run("press Doctor\nmove 600 250\nlook"), @"route (\d+) points walkable");
+			Assert.InRange(int.Parse(route.Groups[1].Value), 6, 40);
 			Match doctor = Regex.Match(Run("up\nwait 3\nlook"), @"doctor Doctor idle floor 1 at .* screen (-?\d+) (-?\d+)");
 			Assert.True(doctor.Success);
 			Assert.InRange(int.Parse(doctor.Groups[1].Value), 550, 650);

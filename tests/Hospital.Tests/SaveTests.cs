@@ -14,6 +14,9 @@ namespace Hospital.Tests
 			string shown = Run("click Btn_Options\nwait 0.1\nlook");
 			Assert.Matches(@"button Btn_Sound .*\n.*\n  image Icon -?\d+ -?\d+ Off", shown);
 			Assert.Contains("ui_pl_clic (muted)", shown);
+			// the scanner bank, registered once its bundle has loaded, is muted too
+			RenneVan.AudioManager.Instance.Play(RenneVan.AudioID_Global.mg12_pl_green);
+			Assert.Contains("mg12_pl_green (muted)", Run("wait 0.1\nlook"));
 		}
 
 		[Fact]
