@@ -37,6 +37,7 @@ namespace HospitalStart
 			s_Pressed = false;
 			Input.SetMouse(s_Finger, false);
 			Input.SetKey(KeyCode.Escape, false);
+			HospitalScene.RegisterPrefabs();
 			SceneManager.Register(SceneID.ID.Hospital.ToString(), HospitalScene.Build);
 			HospitalScene.Build();
 			s_Healed = ProgressionManager.Instance.PatientSave;

@@ -17,15 +17,20 @@ namespace HospitalStart
 		static List<GameObject> s_Roots;
 		static Transform s_Markers;
 
+		// The pooled, window and minigame prefabs, registered once: they outlive scene loads.
+		public static void RegisterPrefabs()
+		{
+			BuildPooled();
+			WindowViews.RegisterAll();
+			MinigameViews.RegisterAll();
+		}
+
 		public static void Build()
 		{
 			s_Roots = new List<GameObject>();
 			BuildManagers();
 			BuildAudio();
 			BuildCameras();
-			BuildPooled();
-			WindowViews.RegisterAll();
-			MinigameViews.RegisterAll();
 			BuildHospital();
 			foreach (GameObject go in s_Roots)
 				go.SetActive(true);
