@@ -14,7 +14,7 @@ public class ButtonScrollHelper : MonoBehaviour, IBeginDragHandler, IEndDragHand
 
 	public void OnEndDrag( PointerEventData eventData )
 	{
-		if( Vector2.SqrMagnitude( m_StartPos - eventData.position ) < m_MaxDistance )
+		if( Vector2.SqrMagnitude( m_StartPos - eventData.position ) < m_MaxDistance * m_MaxDistance )
 		{
 			eventData.dragging			= false;
 			if( ButtonMultiple.m_CurrentButton != null )

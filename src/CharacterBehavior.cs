@@ -442,7 +442,7 @@ public class CharacterBehavior : MonoBehaviour
 	void StateNursing_Update()
 	{
 		mTimeNurseDone += Time.deltaTime;
-		if (mTimeNurseDone > mTimeToNurse || !oNurseTarget.HavePatient) {
+		if (mTimeNurseDone > mTimeToNurse || oNurseTarget == null || !oNurseTarget.HavePatient) {
 			if (oNurseTarget != null)
 			{
 				oNurseTarget.TargetNurse = null;

@@ -50,7 +50,7 @@ public class CreditsPopup : Window
 	{
         if (m_PosY < m_TargetPos.y) 
         {
-            m_PosY += 2f;
+            m_PosY += m_ScrollingSpeed;
             m_CreditsTransform.anchoredPosition = new Vector2(0f, m_PosY);
 		}
         else

@@ -62,8 +62,6 @@ public class EmergencyManager : Singleton<EmergencyManager>
 
     void StartEmergency()
     {
-        bEmergency = true;
-        
         float mBestTime = 0;
         EmergencyVehicle mToStart = null;
 
@@ -80,6 +78,7 @@ public class EmergencyManager : Singleton<EmergencyManager>
 
         if ( mToStart != null )
         {
+            bEmergency = true;
             mToStart.StartEmergency();
         }
     }

@@ -173,6 +173,7 @@ public class FurnitureBehavior : MonoBehaviour
 		}
 		else
 		{
+			CancelInvoke("DoFurnitureActivate");
 			m_IsActive = _active;
 			_gameObject.SetActive(_active);
 		}
@@ -193,7 +194,8 @@ public class FurnitureBehavior : MonoBehaviour
 		if (mPatient != null)
 			mPatient.SetActive(true);
 
-		fx_Spawn.SetActive (true);
+		if (fx_Spawn)
+			fx_Spawn.SetActive (true);
 		Invoke("StopSpawn", 2f);
 
 		if (oNeedBubble == null && m_AnchorDoctor == null)

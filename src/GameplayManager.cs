@@ -219,6 +219,7 @@ public class GameplayManager : Singleton<GameplayManager>
 		if ( bInTutorial )
 		{
 			bInTutorial = false;
+			mTutoriaPage = HelpPopup.TutoSection.None;
 			InputManager.Instance.DetectionEnable = true;
 			CameraManager.Instance.bFollowInput = true;
 			IsGamePaused = false;

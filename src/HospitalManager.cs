@@ -190,9 +190,6 @@ public class HospitalManager : Singleton<HospitalManager>
 			if(mNew_FurnitureList[i].m_IsEmergency){
 				mEmergencyVehicleTemp = mNew_FurnitureList[i] as EmergencyVehicle;
 			}
-			else {
-				mEmergencyVehicleTemp = null;	
-			}
 		}
 		CameraManager.Instance.SetAutoPanTarget(mFocus,-1,false);
 		
@@ -269,7 +266,7 @@ public class HospitalManager : Singleton<HospitalManager>
 	private int mNextUnlock;
 	
 	public void unlockToNext() {
-		mCurrentSave = mNextUnlock;
+		mCurrentSave = Mathf.Max(mCurrentSave, mNextUnlock);
 		ProgressionManager.Instance.PatientSave = mCurrentSave;
 		CheckProgression(false,true);
 	}

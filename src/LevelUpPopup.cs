@@ -65,7 +65,13 @@ public class LevelUpPopup : Window
         if(Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_TitleLabel.font) != null)
         {
             m_TitleLabel.font = Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_TitleLabel.font).m_NewFont;
+        }
+        if(Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_MessageLabel.font) != null)
+        {
             m_MessageLabel.font = Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_MessageLabel.font).m_NewFont;
+        }
+        if(Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_ItemLabel.font) != null)
+        {
             m_ItemLabel.font = Singleton<LocalizationManager>.Instance.GetLanguageNewFontInfo(m_ItemLabel.font).m_NewFont;
         }
 

@@ -70,6 +70,9 @@ public class MinigameBasePopup : Window
 
     public override void OnBackAddedInstruction()
     {
+        // not while the medal shows, as CloseMinigame
+        if ( bShowComplete )
+            return;
         base.OnBackAddedInstruction();
         Singleton<AudioManager>.Instance.Play(AudioID_Global.ui_pl_mg_poppup_out);
         Singleton<GameplayManager>.Instance.EndTreatment(false);

@@ -230,13 +230,13 @@ public class NeedBubble : MonoBehaviour
     void SetContent(icoContent _ContentType)
     {
         bAlwaysInScreen = false;
-        if (m_IcoTap) { m_IcoTap.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_IcoPath) { m_IcoPath.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_IcoElevator) { m_IcoElevator.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_Popup) { m_Popup.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_IcoPathAccurate) { m_IcoPathAccurate.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_IcoPathOutBounds) { m_IcoPathOutBounds.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
-        if (m_IcoNeed) { m_IcoNeed.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoTap && m_IcoTap.activeSelf) { m_IcoTap.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoPath && m_IcoPath.activeSelf) { m_IcoPath.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoElevator && m_IcoElevator.activeSelf) { m_IcoElevator.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_Popup && m_Popup.activeSelf) { m_Popup.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoPathAccurate && m_IcoPathAccurate.activeSelf) { m_IcoPathAccurate.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoPathOutBounds && m_IcoPathOutBounds.activeSelf) { m_IcoPathOutBounds.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
+        if (m_IcoNeed && m_IcoNeed.activeSelf) { m_IcoNeed.SetActive(false); RenneVan.AudioManager.Instance.Play(AudioID_Global.ui_pl_interaction_end); }
         mCurrentIco = _ContentType;
         switch (_ContentType)
         {

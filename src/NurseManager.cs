@@ -40,7 +40,6 @@ public class NurseManager : Singleton<NurseManager> {
 												bCanMove = true;
 												mTargetBehavior = mFurniture;
 												fMaxTimeless = mFurniture.mLastNurseVisit;
-												break;
 											}												
 										}
 									}	

@@ -66,8 +66,6 @@ public class OptionPopup : Window
 	//--------------------------------------
 	public void OnClick_Help()
 	{
-		// not a tutorial: HelpPopup shows every page, with its navigation
-		Singleton<GameplayManager>.Instance.mTutoriaPage = HelpPopup.TutoSection.None;
 		Singleton<WindowsManager>.Instance.PushWindow(WindowID.ID.HelpPopup, 0, null, "Popups", 0);
 	}
 

@@ -22,9 +22,14 @@ public class SaveGameManager : Singleton<SaveGameManager>
 		base.Awake();
 	}
 
-	// Loads the registrant's save file, or resets it when there is none
+	// Loads the registrant's save file, or resets it when there is none. A name registered again (a new scene's
+	// registrant) first has what the one before it holds saved, so the new one goes on from there.
 	public void Register(string aName, LoadCallback aLoad, SaveCallback aSave, ResetCallback aReset)
 	{
+		if (m_SaveCallbacks.ContainsKey(aName))
+		{
+			SaveAll();
+		}
 		m_SaveCallbacks[aName] = aSave;
 
 		string l_Path = GetFilePath(aName);

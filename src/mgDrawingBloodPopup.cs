@@ -211,7 +211,7 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 				if(bHaveTween==false)
 				{
 					Vector3 pos = m_Syringe.position;
-					pos.y += mDestinationDifference.y * Time.deltaTime/mTimeTODO;
+					pos.y -= mDestinationDifference.y * Time.deltaTime/mTimeTODO;
 					pos.x -= mDestinationDifference.x * Time.deltaTime/mTimeTODO;
 					
 					if(pos.y < m_EmptyingTargetPos.position.y)

@@ -97,7 +97,7 @@ public class mgHeartBeatPopup : MinigameBasePopup {
     public void OnClick_Heart()
     {
         if (mMainOffset < (mBeatBuffer / 2f) || mMainOffset > 1f - (mBeatBuffer / 2f) ||
-            (mMainOffset > 0.5f - (mBeatBuffer / 2f) && mMainOffset < 0.5f + mBeatBuffer)
+            (mMainOffset > 0.5f - (mBeatBuffer / 2f) && mMainOffset < 0.5f + (mBeatBuffer / 2f))
             )
         {
             AudioManager.Instance.Play(RenneVan.AudioID_Global.mg04_pl_ECG_yes);

@@ -407,7 +407,7 @@ public class mgMesurementPopup : MinigameBasePopup {
 
     private void CheckWeight()
     {
-        if (Mathf.Abs((mWeight_1 + mWeight_2) - mCurrentWeight) < 2)
+        if (!bDone && Mathf.Abs((mWeight_1 + mWeight_2) - mCurrentWeight) < 2)
         {
             bGrab_1 = false;
             bGrab_2 = false;

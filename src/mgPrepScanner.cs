@@ -26,6 +26,7 @@ public class mgPrepScanner : MinigameBasePopup {
     private float m_CogValidationOffset = 15f;
     private float m_LastPosY;
     private Quaternion m_LastRot;
+    private bool m_IsDone;
     #endregion
 
     protected override void Start()
@@ -147,7 +148,7 @@ public class mgPrepScanner : MinigameBasePopup {
 
     private void CheckGameEnd()
     {
-        if (m_IsLightOn_01 && m_IsLightOn_02 && !m_CanRotate && !m_CanSlide)
+        if (m_IsLightOn_01 && m_IsLightOn_02 && !m_CanRotate && !m_CanSlide && !m_IsDone)
         {
             EndGame();
         }
@@ -155,6 +156,7 @@ public class mgPrepScanner : MinigameBasePopup {
 
     private void EndGame()
     {
+        m_IsDone = true;
         ShowComplete();
         AudioManager.Instance.Play(AudioID_Global.ui_pl_last_step);
 

@@ -235,9 +235,9 @@ public class mgRemoveCastPopup : MinigameBasePopup
                 }
                 else
                 {
-                    Quaternion _qtrot = m_Scissor.localRotation;
-                    _qtrot.z = m_CastDotPos[mCastIndex].localRotation.z;
-                    m_Scissor.localRotation = _qtrot;
+                    Vector3 _rot = m_Scissor.localEulerAngles;
+                    _rot.z = m_CastDotPos[mCastIndex].localEulerAngles.z;
+                    m_Scissor.localEulerAngles = _rot;
                 }
             }
         }

@@ -100,7 +100,7 @@ public class mgRoutineCheckupPopup : MinigameBasePopup
                 //eyes
                 mEye1_x = m_Eye1.position.x;
                 mEye2_x = m_Eye2.position.x;
-                float difference = (mMaxStickPos - mMinStickPos) / mMaxStickPos - 1f;
+                float difference = (m_Stick.position.x - mMinStickPos) / mMaxStickPos - 1f;
                 Vector3 posEye1 = m_Eye1.position;
                 Vector3 posEye2 = m_Eye2.position;
                 posEye1.x = mEye1_x + (difference * 0.05f);

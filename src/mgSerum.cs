@@ -97,6 +97,7 @@ public class mgSerum : MinigameBasePopup
                             _connector2.Connect(_connector2.transform.position);
                             _connector.Connect(_connector2.transform.position);
                             _successConnect = true;
+                            break;
                         }
                     }
                 }
@@ -112,6 +113,7 @@ public class mgSerum : MinigameBasePopup
                             _connector2.Connect(_connector2.transform.position);
                             _connector.Connect(_connector2.transform.position);
                             _successConnect = true;
+                            break;
                         }
                     }
                 }
@@ -127,6 +129,7 @@ public class mgSerum : MinigameBasePopup
                             _connector2.Connect(_connector2.transform.position);
                             _connector.Connect(_connector2.transform.position);
                             _successConnect = true;
+                            break;
                         }
                     }
                 }

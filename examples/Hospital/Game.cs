@@ -169,7 +169,8 @@ namespace HospitalStart
 		}
 
 		// The screen position of the named object ("name", "name(Clone)" or "parent/name"): a UI element's own pixel
-		// position (the topmost one), else a 3D object's collider centre seen through the gameplay camera.
+		// position (the topmost one), else a 3D object's collider centre seen through the gameplay camera, or through
+		// the HUD camera (Camera.main) for one laid out in the canvas, as a minigame's bandage.
 		static bool Where(string name, out Vector3 screen)
 		{
 			Transform found = null;
@@ -204,7 +205,7 @@ namespace HospitalStart
 			if (t is RectTransform)
 				return Camera.main.WorldToScreenPoint(t.position);
 			BoxCollider box = t.GetComponent<BoxCollider>();
-			return HospitalScene.GameCamera.WorldToScreenPoint(box != null ? t.TransformPoint(box.center) : t.position);
+			return (t.parent is RectTransform ? Camera.main : HospitalScene.GameCamera).WorldToScreenPoint(box != null ? t.TransformPoint(box.center) : t.position);
 		}
 
 		static string Pixel(Vector3 screen)

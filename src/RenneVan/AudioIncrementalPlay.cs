@@ -103,7 +103,7 @@ namespace RenneVan
             {
                 base.Play();
 
-                if (i_Transform != null)
+                if (i_Transform == null)
                 {
                     i_Transform = transform;
                 }

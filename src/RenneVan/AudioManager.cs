@@ -75,7 +75,8 @@ namespace RenneVan
             {
                 foreach (AudioID_Global soundID in m_AudioHandler[id].m_controller.m_AudioEvents.Keys)
                 {
-                    m_UnifyAudioID.Remove(soundID);
+                    if (m_UnifyAudioID.ContainsKey(soundID) && m_UnifyAudioID[soundID] == id)
+                        m_UnifyAudioID.Remove(soundID);
                 }
 
                 m_AudioHandler.Remove(id);
@@ -240,13 +241,14 @@ namespace RenneVan
             return false;
         }
 
-        public void IsPlaying(string i_SoundEvent, Transform i_Transform = null)
+        public bool IsPlaying(string i_SoundEvent, Transform i_Transform = null)
         {
             AudioID_Global ID = GetSoundID(i_SoundEvent);
             if (m_UnifyAudioID.ContainsKey(ID))
             {
-                m_AudioHandler[m_UnifyAudioID[ID]].IsPlaying(ID);
+                return m_AudioHandler[m_UnifyAudioID[ID]].IsPlaying(ID);
             }
+            return false;
         }
 
         public bool IsLooping(AudioBankID i_BankName, string i_SoundEvent)
@@ -276,13 +278,14 @@ namespace RenneVan
             return false;
         }
 
-        public void IsLooping(string i_SoundEvent, Transform i_Transform = null)
+        public bool IsLooping(string i_SoundEvent, Transform i_Transform = null)
         {
             AudioID_Global ID = GetSoundID(i_SoundEvent);
             if (m_UnifyAudioID.ContainsKey(ID))
             {
-                m_AudioHandler[m_UnifyAudioID[ID]].IsLooping(ID);
+                return m_AudioHandler[m_UnifyAudioID[ID]].IsLooping(ID);
             }
+            return false;
         }
 
         public void MuteAll(bool i_Mute)

@@ -80,7 +80,7 @@ namespace RenneVan
             {
                 for (int i = 0; i < m_AudioEventList.Count; i++)
                 {
-                    if (m_AudioEventList[i].m_AudioEvent.IsPlaying())
+                    if (m_AudioEventList[i].m_AudioEvent != null && m_AudioEventList[i].m_AudioEvent.IsPlaying())
                     {
                         m_AudioEventList[i].m_AudioEvent.Play();
                     }
@@ -102,7 +102,7 @@ namespace RenneVan
 
             for (int i = 0; i < m_AudioEventList.Count; i++)
             { 
-                if (m_AudioEventList[i].m_AudioEvent.IsPlaying())
+                if (m_AudioEventList[i].m_AudioEvent != null && m_AudioEventList[i].m_AudioEvent.IsPlaying())
                 {
                     m_AudioEventList[i].m_AudioEvent.Stop();
                 }
@@ -125,7 +125,7 @@ namespace RenneVan
 
             for (int i = 0; i < m_AudioEventList.Count; i++)
             {
-                if (m_AudioEventList[i].m_AudioEvent.IsPlaying())
+                if (m_AudioEventList[i].m_AudioEvent != null && m_AudioEventList[i].m_AudioEvent.IsPlaying())
                 {
                     m_AudioEventList[i].m_AudioEvent.Pause();
                 }
@@ -138,7 +138,7 @@ namespace RenneVan
         {
             for (int i = 0; i < m_AudioEventList.Count; i++)
             {
-                if (m_AudioEventList[i].m_AudioEvent.IsPlaying())
+                if (m_AudioEventList[i].m_AudioEvent != null && m_AudioEventList[i].m_AudioEvent.IsPlaying())
                 {
                     m_AudioEventList[i].m_AudioEvent.SetVolume(i_Volume);
                 }
@@ -151,7 +151,8 @@ namespace RenneVan
 
             for (int i = 0; i < m_AudioEventList.Count; i++)
             {
-                m_AudioEventList[i].m_AudioEvent.Mute(i_Enable);
+                if (m_AudioEventList[i].m_AudioEvent != null)
+                    m_AudioEventList[i].m_AudioEvent.Mute(i_Enable);
             }
         }
     }

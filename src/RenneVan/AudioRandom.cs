@@ -87,7 +87,6 @@ namespace RenneVan
                         m_CurrentPlayedAudio = m_AudioEventList[m_RandomShuttle[m_RandomShuttleIndex++ % m_RandomShuttle.Length]];
                         m_CurrentPlayedAudio.m_AudioEvent.m_AudioEnded += CallbackAudioEnded;
                         m_CurrentPlayedAudio.m_AudioEvent.Play(i_Transform);
-                        m_CurrentPlayedAudio.m_AudioEvent.m_AudioEnded += CallbackAudioEnded;
                     }
                     break;
             }
@@ -153,7 +152,6 @@ namespace RenneVan
                     m_CurrentPlayedAudio = m_AudioEventList[i];
                     m_CurrentPlayedAudio.m_AudioEvent.m_AudioEnded += CallbackAudioEnded;
                     m_CurrentPlayedAudio.m_AudioEvent.Play(i_Transform);
-                    m_CurrentPlayedAudio.m_AudioEvent.m_AudioEnded += CallbackAudioEnded;
                     break;
                 }
             }
@@ -177,18 +175,18 @@ namespace RenneVan
             {
                 Shuffle(m_RandomShuttle, i * m_AudioEventList.Count, m_AudioEventList.Count);
             }
-            // if the last of the first part and the first of the next part are the same
+            // if the last of a part and the first of the next part are the same
             // we replace the first of the new part with the next one
-            for (int i = 0; i < m_ShuttleLoopMax; i++)
+            for (int i = 1; i < m_ShuttleLoopMax; i++)
             {
-
-                if ( m_RandomShuttle[m_AudioEventList.Count - 1 ] == m_RandomShuttle[m_AudioEventList.Count ])
+                int l_Seam = i * m_AudioEventList.Count;
+                if ( l_Seam + 1 < m_RandomShuttle.Length && m_RandomShuttle[l_Seam - 1 ] == m_RandomShuttle[l_Seam ])
                 {
                     // swap our pick
                     
-                    byte b = m_RandomShuttle[m_AudioEventList.Count];
-                    m_RandomShuttle[m_AudioEventList.Count] = m_RandomShuttle[m_AudioEventList.Count+1];
-                    m_RandomShuttle[m_AudioEventList.Count + 1] = b;
+                    byte b = m_RandomShuttle[l_Seam];
+                    m_RandomShuttle[l_Seam] = m_RandomShuttle[l_Seam+1];
+                    m_RandomShuttle[l_Seam + 1] = b;
                 }
                
             }

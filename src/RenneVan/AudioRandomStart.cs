@@ -64,8 +64,8 @@ namespace RenneVan
 
                 if (m_AudioEvent != null && m_AudioEvent.IsPlaying())
                     m_AudioEvent.Play(null);
-
-                enabled = true;
+                else
+                    enabled = true;
             }
             else
             {

@@ -33,6 +33,10 @@ namespace Hospital.Tests
 			string shown = Run("wait 0.1\nlook");
 			Assert.Contains("ui_pl_clic", shown);
 			Assert.Contains("mg12_pl_green", shown);
+			AudioManager.Instance.Play(AudioID_Global.mu_pl_minigame);
+			Assert.True(AudioManager.Instance.IsPlaying("mu_pl_minigame"));
+			Assert.True(AudioManager.Instance.IsLooping("mu_pl_minigame"));
+			Assert.False(AudioManager.Instance.IsPlaying("mg01_pl_bandage"));
 		}
 
 		[Fact]
@@ -46,6 +50,42 @@ namespace Hospital.Tests
 			Run("wait 3");
 			AudioManager.Instance.Play(AudioID_Global.mg01_pl_swipe);
 			Assert.Contains("sounds mg01_pl_swipe01\n", Run("wait 0.1\nlook"));
+		}
+
+		[Fact]
+		public void IncrementalEventPlaysWhereItIsAsked()
+		{
+			Boot("wait 0.1");
+			Transform doctor = GameObject.Find("Doctor").transform;
+			AudioManager.Instance.Play(AudioID_Global.mg01_pl_swipe, doctor);
+			Run("wait 0.1");
+			Assert.Equal(doctor.position, GameObject.Find("mg01_pl_swipe01").transform.position);
+		}
+
+		// A random event tells once that it has ended, whichever way it picks (shuffle, no repeat).
+		[Theory]
+		[InlineData(AudioID_Global.ch_pl_footsteps)]
+		[InlineData(AudioID_Global.ch_female_happy)]
+		public void RandomEventEndsOnce(AudioID_Global id)
+		{
+			Boot("wait 0.1");
+			int ended = 0;
+			GameObject.Find(id.ToString()).GetComponent<AudioEventBase>().m_AudioEnded += e => ended++;
+			AudioManager.Instance.Play(id);
+			Run("wait 1.5");
+			Assert.Equal(1, ended);
+		}
+
+		// Paused while it speaks, then played again: the prompt finishes what it was saying and says nothing more.
+		[Fact]
+		public void PromptPausedWhileSpeakingResumesWithoutSpeakingAgain()
+		{
+			Boot("wait 0.1");
+			AudioManager.Instance.Play(AudioID_Global.ch_pl_prompt);
+			Run("wait 0.7");
+			AudioManager.Instance.Pause(AudioID_Global.ch_pl_prompt);
+			AudioManager.Instance.Play(AudioID_Global.ch_pl_prompt);
+			Assert.DoesNotContain("cv_female_prompt0", Run("wait 0.65\nlook"));
 		}
 
 		[Fact]

@@ -52,11 +52,15 @@ namespace Hospital.Tests
 			throw new Exception("never seen");
 		}
 
+		// Two strokes across the bandage (480x240 px), 50 px above and below its middle.
 		[Fact]
 		public void BandagesRubbedOn()
 		{
 			Assert.Contains("progress 0/1 bar 0.00", Open(Type.Bandages, "Bandages"));
-			Assert.Contains("close mgBandages\nhealed 1\n", Run("down 282 334\nmove 742 334\nmove 742 434\nmove 282 434\nup\nwait 4"));
+			int[] b = Where("Bandage");
+			string left = " " + (b[0] - 230) + " ", right = " " + (b[0] + 230) + " ";
+			Assert.Contains("close mgBandages\nhealed 1\n", Run("down" + left + (b[1] - 50) + "\nmove" + right + (b[1] - 50)
+				+ "\nmove" + right + (b[1] + 50) + "\nmove" + left + (b[1] + 50) + "\nup\nwait 4"));
 			Assert.Contains("progress 1/1 bar 1.00", Run("wait 2\nlook"));
 		}
 
@@ -199,6 +203,14 @@ namespace Hospital.Tests
 			Assert.Matches(@"close mg\w+\n", shown);
 			Assert.DoesNotContain("healed", shown);
 			Assert.Contains("furniture Reception patient yes bubble yes treatment no", shown);
+		}
+
+		// The back key while the won minigame shows its medal: it stays, and the patient is healed.
+		[Fact]
+		public void BackKeyDuringTheMedalLeavesTheWin()
+		{
+			Open(Type.ConnectBones);
+			Assert.Contains("close mgConnectBones\nhealed 1\n", Run("press Bone1\nmove 562 400\nup\npress Bone2\nmove 462 368\nup\nwait 0.5\nback\nwait 4"));
 		}
 
 		// A plug dropped on a socket of another colour: the fail effect, and the plug goes back.

@@ -13,6 +13,17 @@ namespace Hospital.Tests
 			Assert.Contains("nurse Nurse nursing floor 1", Run("wait 8\nlook"));
 		}
 
+		// Her patient's furniture let go of while she is at it: she stops nursing.
+		[Fact]
+		public void NurseWhoseTargetIsClearedStopsNursing()
+		{
+			Saved(2);
+			Start();
+			Run("wait 8");
+			UnityEngine.GameObject.Find("Nurse").GetComponent<CharacterBehavior>().oNurseTarget = null;
+			Assert.DoesNotContain("nurse Nurse nursing", Run("wait 0.5\nlook"));
+		}
+
 		[Fact]
 		public void NurseCannotBeRoutedByHand()
 		{

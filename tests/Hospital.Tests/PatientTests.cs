@@ -27,6 +27,16 @@ namespace Hospital.Tests
 			Assert.DoesNotContain("furniture BabyBed", shown);
 		}
 
+		// A furniture with no spawn effect gets its patients all the same, with their bubbles.
+		[Fact]
+		public void FurnitureWithoutSpawnEffectGetsPatientsWithBubbles()
+		{
+			Saved(0);
+			Start();
+			UnityEngine.GameObject.Find("Reception").GetComponent<FurnitureBehavior>().fx_Spawn = null;
+			Assert.Contains("furniture Reception patient yes bubble yes", Run("wait 5\nlook"));
+		}
+
 		[Fact]
 		public void DoctorAtAPatientTapsHisBubbleAndTheMinigameIsPresented()
 		{

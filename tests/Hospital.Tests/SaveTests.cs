@@ -19,6 +19,18 @@ namespace Hospital.Tests
 			Assert.Contains("mg12_pl_green (muted)", Run("wait 0.1\nlook"));
 		}
 
+		// A level chosen (the scene loads again) goes on with the patients healed just before, not with the file's.
+		[Fact]
+		public void ProgressSurvivesALevelChosenBeforeAnySave()
+		{
+			Saved(0);
+			Start();
+			Run("wait 5");
+			Heal("Reception");
+			Run("wait 2\nclick Btn_OK\nwait 3\nopen LevelSelectorWindow\nwait 0.1\nclick Level2\nwait 0.1\ntap 512 384\nwait 8\nclick Btn_Start\nwait 3");
+			Assert.Contains("furniture BabyBed", Run("look"));
+		}
+
 		[Fact]
 		public void ConfirmedRestartIsWhatIsSaved()
 		{

@@ -10,9 +10,9 @@ namespace Hospital.Tests
 		public void ScrollListTakesAShortSlideAsATapAndALongOneAsAScroll()
 		{
 			Boot("wait 0.1\nopen ShopWindow\nwait 0.1");
-			Assert.Contains("open MessagePopup", Drag("Btn_Buy", 0, 12) + Run("wait 0.1"));
+			Assert.Contains("open MessagePopup", Drag("Btn_Buy", 0, 60) + Run("wait 0.1"));
 			Run("click Btn_OK\nwait 0.1");
-			Assert.DoesNotContain("open MessagePopup", Drag("Btn_Buy", 0, 60) + Run("wait 0.1"));
+			Assert.DoesNotContain("open MessagePopup", Drag("Btn_Buy", 0, 200) + Run("wait 0.1"));
 		}
 
 		[Fact]

@@ -17,6 +17,15 @@ namespace Hospital.Tests
 			Assert.Contains("text Title \"Moving Around\"", Run("click Btn_Previous\nlook"));
 		}
 
+		// Once a tutorial is over, the help from the options pages through the sections again.
+		[Fact]
+		public void HelpAfterATutorialPagesThroughTheSections()
+		{
+			Start();
+			string shown = Run("click Btn_OK\nclick Btn_Options\nclick Btn_Help\nwait 0.1\nclick Btn_Next\nlook");
+			Assert.Contains("text Title \"The Elevator\"", shown);
+		}
+
 		[Fact]
 		public void BackKeyEndsATutorialAndThePlayGoesOn()
 		{
