@@ -293,28 +293,28 @@ public class CharacterBehavior : MonoBehaviour
 		m_SM.AddState ((int)States.leaveElevator);
 		m_SM.AddState ((int)States.nursing);
 
-		m_SM.AddCallback(0, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateIdle_Enter));
-		m_SM.AddCallback(0, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateIdle_Update));
-		m_SM.AddCallback(0, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateIdle_Unload));
+		m_SM.AddCallback((int)States.idle, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateIdle_Enter));
+		m_SM.AddCallback((int)States.idle, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateIdle_Update));
+		m_SM.AddCallback((int)States.idle, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateIdle_Unload));
 
-		m_SM.AddCallback(1, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateMoving_Enter));
-		m_SM.AddCallback(1, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateMoving_Update));
+		m_SM.AddCallback((int)States.moving, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateMoving_Enter));
+		m_SM.AddCallback((int)States.moving, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateMoving_Update));
 
-		m_SM.AddCallback(2, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateWaitElevator_Enter));
-		m_SM.AddCallback(2, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateWaitElevator_Unload));
-		m_SM.AddCallback(2, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateWaitElevator_Update));
+		m_SM.AddCallback((int)States.waitElevator, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateWaitElevator_Enter));
+		m_SM.AddCallback((int)States.waitElevator, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateWaitElevator_Unload));
+		m_SM.AddCallback((int)States.waitElevator, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateWaitElevator_Update));
 
-		m_SM.AddCallback(3, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateEnterElevator_Enter));
-		m_SM.AddCallback(3, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateEnterElevator_Update));
+		m_SM.AddCallback((int)States.enterElevator, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateEnterElevator_Enter));
+		m_SM.AddCallback((int)States.enterElevator, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateEnterElevator_Update));
 
-		m_SM.AddCallback(4, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateIdleElevator_Load));
-		m_SM.AddCallback(4, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateIdleElevator_Update));
-		m_SM.AddCallback(4, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateIdleElevator_Unload));
+		m_SM.AddCallback((int)States.idleElevator, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateIdleElevator_Load));
+		m_SM.AddCallback((int)States.idleElevator, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateIdleElevator_Update));
+		m_SM.AddCallback((int)States.idleElevator, StateMachine.CallbackType.UNLOAD,  new StateMachine.StateMachineCallback(StateIdleElevator_Unload));
 
-		m_SM.AddCallback(5, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateLeaveElevator_Update));
+		m_SM.AddCallback((int)States.leaveElevator, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateLeaveElevator_Update));
 
-		m_SM.AddCallback(6, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateNursing_Load));
-		m_SM.AddCallback(6, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateNursing_Update));
+		m_SM.AddCallback((int)States.nursing, StateMachine.CallbackType.LOAD,  new StateMachine.StateMachineCallback(StateNursing_Load));
+		m_SM.AddCallback((int)States.nursing, StateMachine.CallbackType.UPDATE,  new StateMachine.StateMachineCallback(StateNursing_Update));
 
 		m_SM.SetState ((int)States.idle);
 	}
@@ -878,7 +878,7 @@ public class CharacterBehavior : MonoBehaviour
 
 	public States CurrentState
 	{
-		get{ return (States)(int)m_SM.CurrentState; }
+		get{ return (States)m_SM.CurrentState; }
 	}
 
 	public FurnitureBehavior NurseTarget

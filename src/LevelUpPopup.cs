@@ -166,7 +166,7 @@ public class LevelUpPopup : Window
     public void OnClick_Resume()
     {
 
-        m_SM.SetState(3);
+        m_SM.SetState(StateClosing);
         //REANUDAR EL JUEGO
         Singleton<GameplayManager>.Instance.IsGamePaused = false;
         Singleton<AudioManager>.Instance.Play(AudioID_Global.ui_pl_clic);

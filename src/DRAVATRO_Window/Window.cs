@@ -6,7 +6,7 @@ namespace DRAVATRO_Window
 	// A window opened by WindowsManager. m_SM (built in Start): its state 3 closes the window as CloseWindow does.
 	public class Window : MonoBehaviour
 	{
-		const int StateClosing = 3;
+		protected const int StateClosing = 3;
 
 		protected StateMachine m_SM;
 
