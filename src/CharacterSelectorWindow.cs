@@ -25,7 +25,7 @@ public class CharacterSelectorWindow : Window
 
 		foreach (CharacterData _data in m_Characters)
 		{
-			CharacterScrollPanel _panel = (CharacterScrollPanel)Instantiate(m_PanelPrefab);
+			CharacterScrollPanel _panel = Instantiate(m_PanelPrefab);
 			_panel.transform.SetParent(m_Content, false);
 			_panel.SetupPanel(this, _data);
 		}

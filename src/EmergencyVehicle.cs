@@ -303,7 +303,7 @@ public class EmergencyVehicle : FurnitureBehavior
 	
 	private NeedBubble CreateNeedBubble()
 	{
-		GameObject _new = (GameObject)PoolManager.Instance.GetObjectForType("NeedBubble", false);
+		GameObject _new = PoolManager.Instance.GetObjectForType("NeedBubble", false);
 		_new.transform.SetParent(HUDWindow.Instance.oBubbleHolder, false);
 		return _new.GetComponent<NeedBubble>();
 	}

@@ -219,7 +219,7 @@ public class InputManager : Singleton<InputManager>
 
 						if(layer == s_InteractiveLayer)
 						{
-							FurnitureBehavior mFurniture_temp =(FurnitureBehavior)i_Col.transform.gameObject.GetComponent< FurnitureBehavior >();
+							FurnitureBehavior mFurniture_temp =i_Col.transform.gameObject.GetComponent< FurnitureBehavior >();
 							if(mFurniture_temp != null)
 							{
 								m_CharacterBehavior.PathOnInteractive(mFurniture_temp.m_TargetPos.position, mFurniture_temp);
@@ -282,7 +282,7 @@ public class InputManager : Singleton<InputManager>
 					else 
 					if(layer == s_InteractiveLayer)
 					{
-						FurnitureBehavior mFurniture_temp = (FurnitureBehavior)i_Col.transform.gameObject.GetComponent< FurnitureBehavior >();
+						FurnitureBehavior mFurniture_temp = i_Col.transform.gameObject.GetComponent< FurnitureBehavior >();
 						if(mFurniture_temp != null)
 						{
 							m_CharacterBehavior.WalkTo(mFurniture_temp.m_TargetPos.position, mFurniture_temp, true);

@@ -18,7 +18,7 @@ public class LevelSelectorWindow : Window
 
 		for (int _first = 0; _first < m_LevelScenes.Length; _first += m_PanelPrefab.m_Panels.Length)
 		{
-			LevelScrollPanel _panel = (LevelScrollPanel)Instantiate(m_PanelPrefab);
+			LevelScrollPanel _panel = Instantiate(m_PanelPrefab);
 			_panel.transform.SetParent(m_Content, false);
 			_panel.SetupPanel(_first, m_CurrentLevel, m_LevelScenes.Length, this);
 		}

@@ -36,7 +36,7 @@ public class NurseManager : Singleton<NurseManager> {
 									if(mFurniture.TargetNurse == null){
 										if(mFurniture.mLastNurseVisit > fMaxTimeless)
 										{
-											if(mNurseList[i].oLastFurnitureTarget != (FurnitureBehavior)mFurniture){
+											if(mNurseList[i].oLastFurnitureTarget != mFurniture){
 												bCanMove = true;
 												mTargetBehavior = mFurniture;
 												fMaxTimeless = mFurniture.mLastNurseVisit;

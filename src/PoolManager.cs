@@ -21,7 +21,7 @@ public class PoolManager : Singleton<PoolManager>
 
 			for (int i = 0; i < i_AmountToBuffer; i++)
 			{
-				PutInPool(pool, (GameObject)Instantiate(i_Prefab));
+				PutInPool(pool, Instantiate(i_Prefab));
 			}
 		}
 		if (i_OnLoadComplete != null)
@@ -52,7 +52,7 @@ public class PoolManager : Singleton<PoolManager>
 		}
 		else
 		{
-			obj = (GameObject)Instantiate(pool.m_Prefab);
+			obj = Instantiate(pool.m_Prefab);
 		}
 
 		pool.m_UsePooledObjects.AddLast(obj);

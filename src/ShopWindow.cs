@@ -25,7 +25,7 @@ public class ShopWindow : Window
 
 		foreach (ShopItem _item in m_Items)
 		{
-			ShopScrollPanel _panel = (ShopScrollPanel)Instantiate(m_PanelPrefab);
+			ShopScrollPanel _panel = Instantiate(m_PanelPrefab);
 			_panel.transform.SetParent(m_Content, false);
 			_panel.SetupPanel(this, _item);
 		}

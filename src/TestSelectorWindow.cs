@@ -17,7 +17,7 @@ public class TestSelectorWindow : Window
 
 		foreach (SceneID.ID _scene in Enum.GetValues(typeof(SceneID.ID)))
 		{
-			TestScrollPanel _panel = (TestScrollPanel)Instantiate(m_PanelPrefab);
+			TestScrollPanel _panel = Instantiate(m_PanelPrefab);
 			_panel.transform.SetParent(m_Content, false);
 			_panel.SetupPanel(_scene, this);
 		}

@@ -130,7 +130,7 @@ public class mgHeartBeatPopup : MinigameBasePopup {
             bDone = true;
             ShowComplete();
             AudioManager.Instance.Play(RenneVan.AudioID_Global.ui_pl_last_step);
-            Invoke("EndMinigame", (float)mCompleteFxShow);
+            Invoke("EndMinigame", mCompleteFxShow);
         }
     }
 

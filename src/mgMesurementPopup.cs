@@ -221,7 +221,7 @@ public class mgMesurementPopup : MinigameBasePopup {
             bDone = true;
 
             ShowComplete();
-            Invoke("NextPage", (float)mCompleteFxShow);
+            Invoke("NextPage", mCompleteFxShow);
             m_TutoTimer = m_TutoHandDelay;
         }
     }
@@ -415,7 +415,7 @@ public class mgMesurementPopup : MinigameBasePopup {
 
             ShowComplete();
             AudioManager.Instance.Play(RenneVan.AudioID_Global.ui_pl_last_step);
-            Invoke("EndMinigame", (float)mCompleteFxShow);
+            Invoke("EndMinigame", mCompleteFxShow);
         }
     }
 

@@ -160,7 +160,7 @@ public class mgPrepScanner : MinigameBasePopup {
         ShowComplete();
         AudioManager.Instance.Play(AudioID_Global.ui_pl_last_step);
 
-        Invoke("EndMinigame", (float)mCompleteFxShow);
+        Invoke("EndMinigame", mCompleteFxShow);
     }
 
     public void OnDrag(GameObject _go)

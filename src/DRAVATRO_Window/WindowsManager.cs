@@ -38,7 +38,7 @@ namespace DRAVATRO_Window
 		// i_Layer null = "Windows"
 		public void PushWindow(WindowID.ID i_ID, int i_Param = 0, object i_Data = null, string i_Layer = null, int i_Order = 0)
 		{
-			GameObject window = (GameObject)Instantiate(Resources.Load<GameObject>("Windows/" + i_ID));
+			GameObject window = Instantiate(Resources.Load<GameObject>("Windows/" + i_ID));
 			window.name = i_ID.ToString();
 			window.transform.SetParent(m_Layers[i_Layer ?? DefaultLayer], false);
 			m_Windows.Add(window.GetComponent<Window>());

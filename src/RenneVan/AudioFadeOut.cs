@@ -14,10 +14,10 @@ namespace RenneVan
         {
             base.Awake();
 
-            m_AudioEvent.m_AudioEffectHookStop   += new AudioEventBase.AudioEffect(EffectHookStopEvent);
-            m_AudioEvent.m_AudioPlay             += new AudioEventBase.AudioEffect(PlayEvent);
-            m_AudioEvent.m_AudioPause            += new AudioEventBase.AudioEffect(PauseEvent);
-            m_AudioEvent.m_AudioStop             += new AudioEventBase.AudioEffect(StopEvent);
+            m_AudioEvent.m_AudioEffectHookStop   += EffectHookStopEvent;
+            m_AudioEvent.m_AudioPlay             += PlayEvent;
+            m_AudioEvent.m_AudioPause            += PauseEvent;
+            m_AudioEvent.m_AudioStop             += StopEvent;
 
             m_FxEnable = false;
 

@@ -38,7 +38,7 @@ namespace RenneVan
                 {
                     if (m_Resource != null)
                     {
-                        m_controller = (AudioController)Instantiate(m_Resource);
+                        m_controller = Instantiate(m_Resource);
                         m_controller.transform.parent = transform;
                         m_RessourcesLoaded = true;
                     }

@@ -40,9 +40,9 @@ namespace SoldaNor
             else
             {
                 //we assume the bundle is a unique object ?
-                var newData = (GameObject)(www.assetBundle.mainAsset as GameObject);
+                var newData = www.assetBundle.mainAsset as GameObject;
                 if (i_Callback != null)
-                    i_Callback((GameObject)GameObject.Instantiate(newData));
+                    i_Callback(GameObject.Instantiate(newData));
                 
                 www.assetBundle.Unload(false);
             }
