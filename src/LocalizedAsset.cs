@@ -60,13 +60,13 @@ public class LocalizedAsset : MonoBehaviour {
         }
         else if (m_LocalizeTarget.GetType() ==typeof(MeshRenderer))
         {
-            MeshRenderer l_Material = (MeshRenderer)m_LocalizeTarget;
-            if (l_Material.material.mainTexture != null)
+            MeshRenderer l_MeshRenderer = (MeshRenderer)m_LocalizeTarget;
+            if (l_MeshRenderer.material.mainTexture != null)
             {
-                Texture l_MaterialTexture = Singleton<LocalizationManager>.Instance.GetAsset(l_Material.material.mainTexture.name);
+                Texture l_MaterialTexture = Singleton<LocalizationManager>.Instance.GetAsset(l_MeshRenderer.material.mainTexture.name);
                 if (l_MaterialTexture != null)
                 {
-                    l_Material.material.mainTexture = l_MaterialTexture;
+                    l_MeshRenderer.material.mainTexture = l_MaterialTexture;
                 }
             }
         }

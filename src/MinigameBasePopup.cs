@@ -36,9 +36,9 @@ public class MinigameBasePopup : Window
 		int		mPageShown
 	)
 	{
-		foreach( GameObject _poi in mPageList)
+		foreach( GameObject _page in mPageList)
 		{
-			_poi.SetActive(false);
+			_page.SetActive(false);
         }
 
 		mPageList[mPageShown].SetActive(true);

@@ -23,8 +23,8 @@ public class NeedBubble : MonoBehaviour
     Vector3 _oPrivateOffset = Vector3.zero;
     public Vector3 _oOffset;
 
-    Vector3 oWorldPos;
     Vector3 oScreenPos;
+    Vector3 oWorldPos;
     Vector3 oLastPos;
 
     bool bAlwaysInScreen;
@@ -107,21 +107,21 @@ public class NeedBubble : MonoBehaviour
             if (_oTargetOldPos != _oTarget.position || Singleton<CameraManager>.Instance.ScreenUpdate || bForceUpdatePos)
             {
                 bForceUpdatePos = false;
-                oWorldPos = _WorldCam.WorldToScreenPoint(_oTarget.position + _oOffset + _oPrivateOffset);
+                oScreenPos = _WorldCam.WorldToScreenPoint(_oTarget.position + _oOffset + _oPrivateOffset);
 
-                if (bAlwaysInScreen && oWorldPos.x < mSafeZoneSize)
-                    oWorldPos.x = mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.x > Screen.width - mSafeZoneSize)
-                    oWorldPos.x = Screen.width - mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.y < mSafeZoneSize)
-                    oWorldPos.y = mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.y > Screen.height - mSafeZoneSize)
-                    oWorldPos.y = Screen.height - mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.x < mSafeZoneSize)
+                    oScreenPos.x = mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.x > Screen.width - mSafeZoneSize)
+                    oScreenPos.x = Screen.width - mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.y < mSafeZoneSize)
+                    oScreenPos.y = mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.y > Screen.height - mSafeZoneSize)
+                    oScreenPos.y = Screen.height - mSafeZoneSize;
                     
-                oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
+                oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
 
                 _oTargetOldPos = _oTarget.position;
-                _transform.position = oScreenPos;
+                _transform.position = oWorldPos;
                 oLastPos = _transform.localPosition;
                 oLastPos.z = 0;
                 _transform.localPosition = oLastPos;
@@ -132,19 +132,19 @@ public class NeedBubble : MonoBehaviour
             if (Singleton<CameraManager>.Instance.ScreenUpdate || bForceUpdatePos)
             {
                 bForceUpdatePos = false;
-                oWorldPos = _WorldCam.WorldToScreenPoint(_oTargetVector + _oOffset + _oPrivateOffset);
+                oScreenPos = _WorldCam.WorldToScreenPoint(_oTargetVector + _oOffset + _oPrivateOffset);
 
-                if (bAlwaysInScreen && oWorldPos.x < mSafeZoneSize)
-                    oWorldPos.x = mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.x > Screen.width - mSafeZoneSize)
-                    oWorldPos.x = Screen.width - mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.y < mSafeZoneSize)
-                    oWorldPos.y = mSafeZoneSize;
-                if (bAlwaysInScreen && oWorldPos.y > Screen.height - mSafeZoneSize)
-                    oWorldPos.y = Screen.height - mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.x < mSafeZoneSize)
+                    oScreenPos.x = mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.x > Screen.width - mSafeZoneSize)
+                    oScreenPos.x = Screen.width - mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.y < mSafeZoneSize)
+                    oScreenPos.y = mSafeZoneSize;
+                if (bAlwaysInScreen && oScreenPos.y > Screen.height - mSafeZoneSize)
+                    oScreenPos.y = Screen.height - mSafeZoneSize;
 
-                oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
-                _transform.position = oScreenPos;
+                oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
+                _transform.position = oWorldPos;
                 oLastPos = _transform.localPosition;
                 oLastPos.z = 0;
                 _transform.localPosition = oLastPos;
@@ -171,11 +171,11 @@ public class NeedBubble : MonoBehaviour
         if (emergency)
             _oPrivateOffset.y = mOverEmergencyOffset;
 
-        oWorldPos = _WorldCam.WorldToScreenPoint(_oTarget.position + _oOffset + _oPrivateOffset);
-        oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
+        oScreenPos = _WorldCam.WorldToScreenPoint(_oTarget.position + _oOffset + _oPrivateOffset);
+        oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
 
         _oTargetOldPos = _oTarget.position;
-        _transform.position = oScreenPos;
+        _transform.position = oWorldPos;
         oLastPos = _transform.localPosition;
         oLastPos.z = 0;
         _transform.localPosition = oLastPos;
@@ -198,9 +198,9 @@ public class NeedBubble : MonoBehaviour
             _oPrivateOffset.y = mOverEmergencyOffset;
 
         _oTargetVector = _Position;
-        oWorldPos = _WorldCam.WorldToScreenPoint(_Position + _oOffset + _oPrivateOffset);
-        oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
-        _transform.position = oScreenPos;
+        oScreenPos = _WorldCam.WorldToScreenPoint(_Position + _oOffset + _oPrivateOffset);
+        oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
+        _transform.position = oWorldPos;
         oLastPos = _transform.localPosition;
         oLastPos.z = 0;
         _transform.localPosition = oLastPos;
@@ -213,9 +213,9 @@ public class NeedBubble : MonoBehaviour
     public void UpdatePosition(Vector3 _Position)
     {
         _oTargetVector = _Position;
-        oWorldPos = _WorldCam.WorldToScreenPoint(_Position + _oOffset + _oPrivateOffset);
-        oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
-        _transform.position = oScreenPos;
+        oScreenPos = _WorldCam.WorldToScreenPoint(_Position + _oOffset + _oPrivateOffset);
+        oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
+        _transform.position = oWorldPos;
         oLastPos = _transform.localPosition;
         oLastPos.z = 0;
         _transform.localPosition = oLastPos;

@@ -8,8 +8,8 @@ public class TutoHandScript: MonoBehaviour {
 	private Camera _WorldCam;
 	private Camera _HudCam;
 	
-	private Vector3 oWorldPos;
 	private Vector3 oScreenPos;
+	private Vector3 oWorldPos;
 	private Vector3 oLastPos;
 	private bool bAlwaysInScreen = false;
 	
@@ -104,27 +104,27 @@ public class TutoHandScript: MonoBehaviour {
 	
 	void SetPosition()
 	{
-		oWorldPos = _WorldCam.WorldToScreenPoint(_oTargetVector);
-		if (bAlwaysInScreen &&oWorldPos.x < mSafeZoneSize)
+		oScreenPos = _WorldCam.WorldToScreenPoint(_oTargetVector);
+		if (bAlwaysInScreen &&oScreenPos.x < mSafeZoneSize)
 		{
-			oWorldPos.x = mSafeZoneSize;
+			oScreenPos.x = mSafeZoneSize;
 		}
-		if (bAlwaysInScreen &&oWorldPos.x > Screen.width - mSafeZoneSize)
+		if (bAlwaysInScreen &&oScreenPos.x > Screen.width - mSafeZoneSize)
 		{
-			oWorldPos.x = Screen.width - mSafeZoneSize;
+			oScreenPos.x = Screen.width - mSafeZoneSize;
 		}
-		if (bAlwaysInScreen &&oWorldPos.y < mSafeZoneSize)
+		if (bAlwaysInScreen &&oScreenPos.y < mSafeZoneSize)
 		{
-			oWorldPos.y = mSafeZoneSize;
+			oScreenPos.y = mSafeZoneSize;
 		}
-		if (bAlwaysInScreen &&oWorldPos.y > Screen.height - mSafeZoneSize)
+		if (bAlwaysInScreen &&oScreenPos.y > Screen.height - mSafeZoneSize)
 		{
-			oWorldPos.y = Screen.height - mSafeZoneSize;
+			oScreenPos.y = Screen.height - mSafeZoneSize;
 		}
 
-        oScreenPos = _HudCam.ScreenToWorldPoint(oWorldPos);
+        oWorldPos = _HudCam.ScreenToWorldPoint(oScreenPos);
 
-        _transform.position = oScreenPos;
+        _transform.position = oWorldPos;
         
 		
 		oLastPos = _transform.localPosition;

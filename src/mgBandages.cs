@@ -43,12 +43,12 @@ public class mgBandages : MinigameBasePopup
 		
 		m_PixelsScratched = 0;
 		
-		Color[] e = new Color[m_TotalPixels];
-		for (int i = 0; i < e.Length; i++) 
-			e[i] = new Color(0f, 0f, 0f, 0.01f);
+		Color[] pixels = new Color[m_TotalPixels];
+		for (int i = 0; i < pixels.Length; i++) 
+			pixels[i] = new Color(0f, 0f, 0f, 0.01f);
 		
 		m_Output = new Texture2D(m_Original.width, m_Original.height);
-		m_Output.SetPixels(e);
+		m_Output.SetPixels(pixels);
 		m_Output.Apply();
 		
 		MaterialPropertyBlock matPropertyBlock = new MaterialPropertyBlock();

@@ -35,11 +35,11 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 	public Image m_FiolFiller;
 	public RectTransform m_ArmTargetPos;
 	public RectTransform m_EmptyingTargetPos;
-	float mMinThermoPos_y_1;
+	float mMinSyringePos_y_1;
 	float mBuffer = 0.25f;
-	float mMaxThermoPos_y_1;
-	float mMinThermoPos_x_2;
-	float mMaxThermoPos_x_2;
+	float mMaxSyringePos_y_1;
+	float mMinSyringePos_x_2;
+	float mMaxSyringePos_x_2;
 	float mMinSyringePosPercent_1 = 0.15f;
 	float mMaxSyringePosPercent_1 = 0.7f;
 	float mMinSyringePosPercent_2 = 0.4f;
@@ -94,12 +94,12 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 			bDragSyringe = false;
 			Vector3 screenPos = new Vector3(0, mMinSyringePosPercent_1 * Screen.height, 0);
 			Vector3 screenPos2 = new Vector3(0, mMaxSyringePosPercent_1 * Screen.height, 0);
-			mMinThermoPos_y_1 = Camera.main.ScreenToWorldPoint(screenPos).y;
-			mMaxThermoPos_y_1 = Camera.main.ScreenToWorldPoint(screenPos2).y;
+			mMinSyringePos_y_1 = Camera.main.ScreenToWorldPoint(screenPos).y;
+			mMaxSyringePos_y_1 = Camera.main.ScreenToWorldPoint(screenPos2).y;
 			screenPos = new Vector3(mMinSyringePosPercent_2 * Screen.width, 0, 0);
 			screenPos2 = new Vector3(mMaxSyringePosPercent_2 * Screen.width, 0, 0);
-			mMinThermoPos_x_2 = Camera.main.ScreenToWorldPoint(screenPos).x;
-			mMaxThermoPos_x_2 = Camera.main.ScreenToWorldPoint(screenPos2).x;
+			mMinSyringePos_x_2 = Camera.main.ScreenToWorldPoint(screenPos).x;
+			mMaxSyringePos_x_2 = Camera.main.ScreenToWorldPoint(screenPos2).x;
 			mDestination = Camera.main.ScreenToWorldPoint(m_EmptyingTargetPos.position);
 			break;
 		default:
@@ -120,21 +120,21 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 					Vector3 syringePos = m_Syringe.position;
 					syringePos.y= Camera.main.ScreenToWorldPoint(Input.mousePosition - oAnchorOffset).y;
 					syringePos.x= Camera.main.ScreenToWorldPoint(Input.mousePosition - oAnchorOffset).x;
-					if(syringePos.y < mMinThermoPos_y_1)
+					if(syringePos.y < mMinSyringePos_y_1)
 					{
-						syringePos.y= mMinThermoPos_y_1;
+						syringePos.y= mMinSyringePos_y_1;
 					}
-					if(syringePos.y > mMaxThermoPos_y_1)
+					if(syringePos.y > mMaxSyringePos_y_1)
 					{
-						syringePos.y = mMaxThermoPos_y_1;
+						syringePos.y = mMaxSyringePos_y_1;
 					}
-					if(syringePos.x < mMinThermoPos_x_2)
+					if(syringePos.x < mMinSyringePos_x_2)
 					{
-						syringePos.x= mMinThermoPos_x_2;
+						syringePos.x= mMinSyringePos_x_2;
 					}
-					if(syringePos.x > mMaxThermoPos_x_2)
+					if(syringePos.x > mMaxSyringePos_x_2)
 					{
-						syringePos.x = mMaxThermoPos_x_2;
+						syringePos.x = mMaxSyringePos_x_2;
 					}
 
 					m_Syringe.position = syringePos;
@@ -190,8 +190,8 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 					}
 					m_SyringeFiller.fillAmount = 0.28f + (mFillMeter)/2;
 
-					float s = 0.28f + m_Syringe.position.x * m_SyringeFiller.fillAmount;
-					m_PlungerTransform.position = new Vector3(m_Syringe.position.x - s, m_Syringe.position.y, m_Syringe.position.z);
+					float plungerOffset = 0.28f + m_Syringe.position.x * m_SyringeFiller.fillAmount;
+					m_PlungerTransform.position = new Vector3(m_Syringe.position.x - plungerOffset, m_Syringe.position.y, m_Syringe.position.z);
 				}
 				
 				break;
@@ -278,8 +278,8 @@ public class mgDrawingBloodPopup : MinigameBasePopup
 					m_SyringeFiller.fillAmount = 0.28f + (mFillMeter)/2;
 					m_FiolFiller.fillAmount = 1 - m_SyringeFiller.fillAmount;
 
-					float z = 0.28f + m_Syringe.position.y * m_SyringeFiller.fillAmount;
-					m_PlungerTransform.position = new Vector3(m_Syringe.position.x, m_Syringe.position.y - z, m_Syringe.position.z);
+					float plungerOffset = 0.28f + m_Syringe.position.y * m_SyringeFiller.fillAmount;
+					m_PlungerTransform.position = new Vector3(m_Syringe.position.x, m_Syringe.position.y - plungerOffset, m_Syringe.position.z);
 				}
 				break;
 			}

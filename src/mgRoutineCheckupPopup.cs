@@ -214,12 +214,12 @@ public class mgRoutineCheckupPopup : MinigameBasePopup
             {
                 if (!bExplainPumpShown)
                 {
-                    bShowPumpActive(true);
+                    ShowPumpActive(true);
                 }
                 else if (mTime_ExplainPumpDone > mTime_ExplainPump + mTime_ExplainPumpShown)
                 {
                     mTime_ExplainPumpDone = 0f;
-                    bShowPumpActive(false);
+                    ShowPumpActive(false);
                 }
             }
 
@@ -243,11 +243,11 @@ public class mgRoutineCheckupPopup : MinigameBasePopup
             }
             mPumpAnim.SetTrigger("CheckupPump");
             mTime_ExplainPumpDone = 0f;
-            bShowPumpActive(false);
+            ShowPumpActive(false);
         }
     }
 
-    void bShowPumpActive(bool bActive)
+    void ShowPumpActive(bool bActive)
     {
         bExplainPumpShown = bActive;
         if (bExplainPumpShown)

@@ -18,7 +18,7 @@ namespace RenneVan
 
         // Max value of the weight
         public const float m_SliderWeightMax = 100.0f;
-        public const int m_ShuttleLoopMax = 4;
+        public const int m_ShuffleLoopMax = 4;
         // list of audioevent 
         public List<AudioEventCollection> m_AudioEventList = new List<AudioEventCollection>();
         // Random type of the event
@@ -32,8 +32,8 @@ namespace RenneVan
         // Currently played event
         private AudioEventCollection m_CurrentPlayedAudio;
         //for random suffle
-        private byte[] m_RandomShuttle; // if null shuffling is not activated
-        private int m_RandomShuttleIndex;
+        private byte[] m_RandomShuffle; // if null shuffling is not activated
+        private int m_RandomShuffleIndex;
 
         // Use this for initialization
         protected override void Awake()
@@ -45,7 +45,7 @@ namespace RenneVan
             
             enabled = false;
             
-            PrepareShuttlebuffer();
+            PrepareShuffleBuffer();
         }
 
         protected override void OnDestroy()
@@ -82,9 +82,9 @@ namespace RenneVan
                     PlayFullRandom(i_Transform);
                     break;
                 case RandomType.Shuffle:
-                    if (m_RandomShuttle != null)
+                    if (m_RandomShuffle != null)
                     {
-                        m_CurrentPlayedAudio = m_AudioEventList[m_RandomShuttle[m_RandomShuttleIndex++ % m_RandomShuttle.Length]];
+                        m_CurrentPlayedAudio = m_AudioEventList[m_RandomShuffle[m_RandomShuffleIndex++ % m_RandomShuffle.Length]];
                         m_CurrentPlayedAudio.m_AudioEvent.m_AudioEnded += CallbackAudioEnded;
                         m_CurrentPlayedAudio.m_AudioEvent.Play(i_Transform);
                     }
@@ -136,13 +136,13 @@ namespace RenneVan
         }
         private void PlayFullRandom(Transform i_Transform)
         {
-            float i_CountMax = 0f;
+            float l_WeightSum = 0f;
             // Random Range
             float l_RdmValue = UnityEngine.Random.Range(0f, m_WeightMax);
             for (int i = 0; i < m_AudioEventList.Count; i++)
             {
-                i_CountMax += m_AudioEventList[i].m_Weight;
-                if (i_CountMax >= l_RdmValue)
+                l_WeightSum += m_AudioEventList[i].m_Weight;
+                if (l_WeightSum >= l_RdmValue)
                 {
                     // if the pick is the same as the current one take the next one
                     if (m_RandomType == RandomType.NoRepeat && m_CurrentPlayedAudio == m_AudioEventList[i])
@@ -156,42 +156,42 @@ namespace RenneVan
                 }
             }
         }
-        private void PrepareShuttlebuffer()
+        private void PrepareShuffleBuffer()
         {
             if (m_RandomType != RandomType.Shuffle)
                 return;
-            m_RandomShuttle = new byte[m_AudioEventList.Count * m_ShuttleLoopMax];
-            //duplicate our events m_ShuttleLoopMax times
-            for (int i = 0; i < m_ShuttleLoopMax; i++)
+            m_RandomShuffle = new byte[m_AudioEventList.Count * m_ShuffleLoopMax];
+            //duplicate our events m_ShuffleLoopMax times
+            for (int i = 0; i < m_ShuffleLoopMax; i++)
             {
                 for (int j = 0; j < m_AudioEventList.Count; j++)
                 {
-                    m_RandomShuttle[i * m_AudioEventList.Count + j] = (byte)j;
+                    m_RandomShuffle[i * m_AudioEventList.Count + j] = (byte)j;
                 } 
             }
 
             //shuffle each part on its own
-            for (int i = 0; i < m_ShuttleLoopMax; i++)
+            for (int i = 0; i < m_ShuffleLoopMax; i++)
             {
-                Shuffle(m_RandomShuttle, i * m_AudioEventList.Count, m_AudioEventList.Count);
+                Shuffle(m_RandomShuffle, i * m_AudioEventList.Count, m_AudioEventList.Count);
             }
             // if the last of a part and the first of the next part are the same
             // we replace the first of the new part with the next one
-            for (int i = 1; i < m_ShuttleLoopMax; i++)
+            for (int i = 1; i < m_ShuffleLoopMax; i++)
             {
                 int l_Seam = i * m_AudioEventList.Count;
-                if ( l_Seam + 1 < m_RandomShuttle.Length && m_RandomShuttle[l_Seam - 1 ] == m_RandomShuttle[l_Seam ])
+                if ( l_Seam + 1 < m_RandomShuffle.Length && m_RandomShuffle[l_Seam - 1 ] == m_RandomShuffle[l_Seam ])
                 {
                     // swap our pick
                     
-                    byte b = m_RandomShuttle[l_Seam];
-                    m_RandomShuttle[l_Seam] = m_RandomShuttle[l_Seam+1];
-                    m_RandomShuttle[l_Seam + 1] = b;
+                    byte b = m_RandomShuffle[l_Seam];
+                    m_RandomShuffle[l_Seam] = m_RandomShuffle[l_Seam+1];
+                    m_RandomShuffle[l_Seam + 1] = b;
                 }
                
             }
 
-            m_RandomShuttleIndex = 0;
+            m_RandomShuffleIndex = 0;
         }
         private void Shuffle(byte[] list, int i_StartIndex, int i_Size)
         {
