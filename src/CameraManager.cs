@@ -424,7 +424,6 @@ public class CameraManager : Singleton<CameraManager>
 	{
 		oDestinationPos = mAutoPanTarget.transform.position;
 		oDestinationPos.y += 1.8f;
-		oDestinationPos.x = oDestinationPos.x;
 		oDestinationPos.z += ( ( oOriginPos.z - mAutoPanTarget.transform.position.z ) / 10 - 50 ) / 10;
 		
 

@@ -41,8 +41,7 @@ public class DraggableFile : MonoBehaviour {
        bIsDragging )
     {
       // suivre la souris
-      Vector3   tmp = mFile.position;
-      tmp = Camera.main.ScreenToWorldPoint( Input.mousePosition );
+      Vector3   tmp = Camera.main.ScreenToWorldPoint( Input.mousePosition );
       tmp.z = mOriginPos.z;
       mFile.position = tmp;
 

@@ -90,8 +90,7 @@ public class HelpPopup : Window
             m_Button_Next.interactable = true;
         }
 
-        string _Extra = string.Empty;
-        _Extra = "_web";
+        string _Extra = "_web";
 
 		m_Text_CurrentPage.text = Singleton<LocalizationManager>.Instance.GetString("id_Help_Text0"+(m_CurrentPage+1)+_Extra);
         m_Text_Title.text = Singleton<LocalizationManager>.Instance.GetString("id_Help_Title0"+(m_CurrentPage+1));  

@@ -150,13 +150,11 @@ public class InputManager : Singleton<InputManager>
 	
 	private void SendInput(InputType i_InputType, int i_Mask)
 	{
-		Ray mRaion = m_DetectionCamera.ScreenPointToRay(Input.mousePosition);
-		RaycastHit mRaiHit;
-		bool b = Physics.Raycast(mRaion, out mRaiHit, (float)s_RaycastLenght,  i_Mask);
-		
-		if(b)
+		Ray mRay = m_DetectionCamera.ScreenPointToRay(Input.mousePosition);
+		RaycastHit mRayHit;
+		if(Physics.Raycast(mRay, out mRayHit, (float)s_RaycastLenght,  i_Mask))
 		{		
-			Collider i_Col = mRaiHit.collider;
+			Collider i_Col = mRayHit.collider;
 			int layer = i_Col.gameObject.layer;
 			
 			if(i_InputType == InputType.Click)
@@ -208,7 +206,7 @@ public class InputManager : Singleton<InputManager>
 					{
 						if(layer == s_FloorLayer)
 					    {
-					    	m_CharacterBehavior.PathOnTrack(mRaiHit.point);
+					    	m_CharacterBehavior.PathOnTrack(mRayHit.point);
 						}
 						
 						if(layer == s_Elevator)
@@ -268,7 +266,7 @@ public class InputManager : Singleton<InputManager>
 				{
 					if(layer == s_FloorLayer)
 					{
-					    m_CharacterBehavior.WalkTo(mRaiHit.point,null, true);
+					    m_CharacterBehavior.WalkTo(mRayHit.point,null, true);
 						m_CharacterBehavior.EndPath();
 						m_CharacterBehavior.gameObject.layer = s_PlayerLayer;
 					}

@@ -75,13 +75,6 @@ public class OptionsManager : Singleton<OptionsManager>
         }
         set
         {
-            float volume = 0;
-            if (value)
-            {
-                volume = 1;
-            }
-
-
             AudioManager.Instance.MuteBank(AudioBankID.Audio_Characters, !value);
             AudioManager.Instance.MuteBank(AudioBankID.Audio_MG01_Bandages, !value);
             AudioManager.Instance.MuteBank(AudioBankID.Audio_MG02_Serum, !value);
@@ -114,12 +107,6 @@ public class OptionsManager : Singleton<OptionsManager>
         }
         set
         {
-            float volume = 0;
-            if (value)
-            {
-                volume = 1;
-            }
-
             AudioManager.Instance.MuteBank(AudioBankID.Audio_Music, !value);
             
             if (m_SaveGameInfo != null)

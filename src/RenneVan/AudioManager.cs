@@ -188,8 +188,7 @@ namespace RenneVan
         {
             if (m_AudioHandler.ContainsKey(i_BankName))
             {
-                Dictionary<AudioID_Global, AudioEventBase> c = m_AudioHandler[i_BankName].m_controller.m_AudioEvents;
-                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in c)
+                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in m_AudioHandler[i_BankName].m_controller.m_AudioEvents)
                 {
                     if (kvp.Value.IsPlaying())
                     {
@@ -203,8 +202,7 @@ namespace RenneVan
         {
             if (m_AudioHandler.ContainsKey(i_BankName))
             {
-                Dictionary<AudioID_Global, AudioEventBase> c = m_AudioHandler[i_BankName].m_controller.m_AudioEvents;
-                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in c)
+                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in m_AudioHandler[i_BankName].m_controller.m_AudioEvents)
                 {
                     if (kvp.Value.Paused)
                     {
@@ -292,8 +290,7 @@ namespace RenneVan
         {
             foreach (KeyValuePair<AudioBankID, AudioHandler> kvpo in m_AudioHandler)
             {
-                Dictionary<AudioID_Global, AudioEventBase> c = kvpo.Value.m_controller.m_AudioEvents;
-                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in c)
+                foreach (KeyValuePair<AudioID_Global, AudioEventBase> kvp in kvpo.Value.m_controller.m_AudioEvents)
                 {
                     kvp.Value.Mute(i_Mute);
                 }

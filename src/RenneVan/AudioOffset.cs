@@ -36,8 +36,7 @@ namespace RenneVan
 
         private void Update()
         {
-            float dt = Time.deltaTime;
-            m_Timer += dt;
+            m_Timer += Time.deltaTime;
 
             while (m_CurrentIndex < m_AudioEventList.Count)
             {

@@ -42,8 +42,7 @@ namespace RenneVan
 
         protected void Update()
         {
-            float i_DeltaTime = Time.deltaTime;
-            m_TimeToStart -= i_DeltaTime;
+            m_TimeToStart -= Time.deltaTime;
             if (m_TimeToStart <= 0)
             {
                 m_TimeToStart = m_StartTime + Random.Range(0, m_RandomPart); 
