@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 26: the audio banks and their events, played as the game plays them.
+	// The audio banks and their events, played as the game plays them.
 	public class AudioTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 21: the doctor routed to the bathroom waits at its door; dragging the door open lets him in; the hand washing.
+	// The doctor routed to the bathroom waits at its door; dragging the door open lets him in; the hand washing.
 	public class BathroomTests : Play
 	{
 		// The HUD, both tutorials read, the doctor routed to the bathroom: he waits at its door; the door handle is

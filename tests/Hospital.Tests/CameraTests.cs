@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 31: the camera: the mouse wheel zooms in and out, and back out of a treatment's close-up.
+	// The camera: the mouse wheel zooms in and out, and back out of a treatment's close-up.
 	public class CameraTests : Play
 	{
 		// How far apart the Reception and the Bed are seen, in pixels.

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 17: the elevator takes the doctor to the other floor.
+	// The elevator takes the doctor to the other floor.
 	public class ElevatorTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 20: emergencies come by ambulance; its door is dragged open, its patient treated, and it leaves.
+	// Emergencies come by ambulance; its door is dragged open, its patient treated, and it leaves.
 	public class EmergencyTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 25: the texts come from the language table, asked for by the code or by a LocalizedAsset on the label.
+	// The texts come from the language table, asked for by the code or by a LocalizedAsset on the label.
 	public class LocalizationTests : Play
 	{
 		[Fact]

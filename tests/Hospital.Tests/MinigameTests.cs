@@ -2,22 +2,22 @@ using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-using Type = GameplayManager.MinigameType;
+using MinigameType = GameplayManager.MinigameType;
 
 namespace Hospital.Tests
 {
-	// Jobs 5-16: each minigame won by its own gestures; closing one; the wrong moves the minigames refuse.
+	// Each minigame won by its own gestures; closing one; the wrong moves the minigames refuse.
 	public class MinigameTests : Play
 	{
 		// The HUD with both tutorials read and the first patient waiting at the Reception; that furniture's treatment
 		// started with this minigame as FurnitureBehavior starts it (None: the furniture's own StartTreatment picks one);
 		// the instructions (with that title, when given) read and their Start pressed: the minigame is on the screen.
-		string Open(Type type, string title = null)
+		string Open(MinigameType type, string title = null)
 		{
 			Start();
 			Run("click Btn_OK\nwait 10\nclick Btn_OK");
 			FurnitureBehavior reception = GameObject.Find("Reception").GetComponent<FurnitureBehavior>();
-			if (type == Type.None)
+			if (type == MinigameType.None)
 				reception.StartTreatment();
 			else
 				GameplayManager.Instance.StartTreatment(reception, type);
@@ -56,7 +56,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void BandagesRubbedOn()
 		{
-			Assert.Contains("progress 0/1 bar 0.00", Open(Type.Bandages, "Bandages"));
+			Assert.Contains("progress 0/1 bar 0.00", Open(MinigameType.Bandages, "Bandages"));
 			int[] b = Where("Bandage");
 			string left = " " + (b[0] - 230) + " ", right = " " + (b[0] + 230) + " ";
 			Assert.Contains("close mgBandages\nhealed 1\n", Run("down" + left + (b[1] - 50) + "\nmove" + right + (b[1] - 50)
@@ -67,7 +67,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SerumEachPlugInItsColour()
 		{
-			Open(Type.Serum, "Serum");
+			Open(MinigameType.Serum, "Serum");
 			string plug = "";
 			foreach (string colour in new[] { "Red", "Green", "Yellow" })
 			{
@@ -80,7 +80,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void CheckupEyesPumpThermometer()
 		{
-			Open(Type.Checkup, "Checkup");
+			Open(MinigameType.Checkup, "Checkup");
 			Run("press Stick\nmove 200 300\nmove 800 300\nup\nwait 3");
 			Run(string.Concat(System.Linq.Enumerable.Repeat("click Pump\n", 11)) + "wait 3");
 			int[] mouth = Where("Mouth");
@@ -91,7 +91,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void HeartbeatFourBeatsInTheTarget()
 		{
-			int target = At(Open(Type.Hearbeat, "Heartbeat"), "Target")[0];
+			int target = At(Open(MinigameType.Hearbeat, "Heartbeat"), "Target")[0];
 			string shown = "";
 			for (int beat = 0; beat < 4; beat++)
 			{
@@ -105,7 +105,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void MeasurementsHeightThenWeight()
 		{
-			Open(Type.Mesurements, "Height and Weight");
+			Open(MinigameType.Mesurements, "Height and Weight");
 			Run("press Marker\nmove 612 " + Where("Head")[1] + "\nup\nwait 3");
 			Run("press Slider_2\nmove " + Where("Tens7")[0] + " 324\nup");
 			int[] needle = Where("Needle"), tip = Where("Tip");
@@ -118,7 +118,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void ConnectBonesTurnedToMeet()
 		{
-			Open(Type.ConnectBones, "Broken Bone");
+			Open(MinigameType.ConnectBones, "Broken Bone");
 			Assert.Contains("close mgConnectBones\nhealed 1\n", Run("press Bone1\nmove 562 400\nup\npress Bone2\nmove 462 368\nup\nwait 4"));
 		}
 
@@ -126,7 +126,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SortingFilesEachInItsFolder()
 		{
-			string shown = Open(Type.SortingFiles, "Sort the Files"), moves = "";
+			string shown = Open(MinigameType.SortingFiles, "Sort the Files"), moves = "";
 			foreach (Match file in Regex.Matches(shown, @"image File(\d) .*\n\s*image Icon \S+ \S+ Folder(\d)"))
 			{
 				int[] folder = At(shown, "Folder" + file.Groups[2].Value + "Closed");
@@ -139,7 +139,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void DrawingBloodFillAndEmpty()
 		{
-			Open(Type.DrawingBlood, "Blood Test");
+			Open(MinigameType.DrawingBlood, "Blood Test");
 			Run("press Syringe\nmove 520 100\nmove 840 100\nup\nwait 1.5");
 			Assert.Contains("close mgDrawingBloodPopup\nhealed 1\n", Run("press Syringe\nmove 762 150\nup\nwait 3.5"));
 		}
@@ -147,7 +147,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void WashHandSoapRinseDry()
 		{
-			Open(Type.WashHand, "Wash Your Hands");
+			Open(MinigameType.WashHand, "Wash Your Hands");
 			Assert.Contains("close mgWashHand\nhealed 1\n", Run(WashHands));
 		}
 
@@ -159,7 +159,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void RemoveCastLiftThenCut()
 		{
-			Open(Type.RemoveCast, "Remove the Cast");
+			Open(MinigameType.RemoveCast, "Remove the Cast");
 			Run("down 312 364\nmove 392 444\nmove 312 524\nmove 232 444\nmove 255 387\nup\nwait 3");
 			string cut = "press Scissors\n";
 			for (int dot = 1; dot <= 5; dot++)
@@ -171,7 +171,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void FindBrokenBonesScanBoth()
 		{
-			MatchCollection broken = Regex.Matches(Open(Type.FindBrokenBones, "X-Ray"), @"image \w+Broken (\d+) (\d+)");
+			MatchCollection broken = Regex.Matches(Open(MinigameType.FindBrokenBones, "X-Ray"), @"image \w+Broken (\d+) (\d+)");
 			string scan = "down 600 300\n";
 			foreach (Match bone in broken)
 				scan += "move " + (int.Parse(bone.Groups[1].Value) + 75) + " " + (int.Parse(bone.Groups[2].Value) - 75) + "\n";
@@ -182,7 +182,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void PrepScannerBothLamps()
 		{
-			Open(Type.PrepScanner, "Scanner");
+			Open(MinigameType.PrepScanner, "Scanner");
 			int[] slider = Where("Slider"), cog = Where("Cog");
 			Run("press Slider");
 			Until(i => "move " + slider[0] + " " + (slider[1] + 10 * i) + "\nlook", s => s.Contains("Light1On"), 41);
@@ -198,7 +198,7 @@ namespace Hospital.Tests
 		[InlineData("back")]
 		public void ClosingLeavesTheTreatmentNotDone(string close)
 		{
-			Assert.Contains("treatment yes", Open(Type.None));
+			Assert.Contains("treatment yes", Open(MinigameType.None));
 			string shown = Run(close + "\nwait 3\nlook");
 			Assert.Matches(@"close mg\w+\n", shown);
 			Assert.DoesNotContain("healed", shown);
@@ -209,7 +209,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void BackKeyDuringTheMedalLeavesTheWin()
 		{
-			Open(Type.ConnectBones);
+			Open(MinigameType.ConnectBones);
 			Assert.Contains("close mgConnectBones\nhealed 1\n", Run("press Bone1\nmove 562 400\nup\npress Bone2\nmove 462 368\nup\nwait 0.5\nback\nwait 4"));
 		}
 
@@ -217,7 +217,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SerumWrongColourFails()
 		{
-			Open(Type.Serum);
+			Open(MinigameType.Serum);
 			int[] plug = Where("Plug_Red"), green = Where("Socket_Green");
 			string shown = Run("press Plug_Red\nmove " + green[0] + " " + green[1] + "\nup\nlook");
 			Assert.Contains("image fxMGFail(Clone) " + green[0] + " " + green[1], shown);
@@ -228,7 +228,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SortingFilesWrongFolderFails()
 		{
-			string shown = Open(Type.SortingFiles);
+			string shown = Open(MinigameType.SortingFiles);
 			Match file = Regex.Match(shown, @"image File1 (\d+) (\d+)\s*\n\s*image Icon \S+ \S+ Folder(\d)");
 			int[] wrong = At(shown, "Folder" + (int.Parse(file.Groups[3].Value) % 3 + 1) + "Closed");
 			shown = Run("press File1\nmove " + wrong[0] + " " + wrong[1] + "\nup\nlook");
@@ -240,7 +240,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void SortingFilesClockRunsOut()
 		{
-			string shown = Open(Type.SortingFiles);
+			string shown = Open(MinigameType.SortingFiles);
 			int[] folder = At(shown, "Folder" + Regex.Match(shown, @"image File1 .*\n\s*image Icon \S+ \S+ Folder(\d)").Groups[1].Value + "Closed");
 			Assert.DoesNotContain("image File1 ", Run("press File1\nmove " + folder[0] + " " + folder[1] + "\nup\nlook"));
 			Assert.Contains("image File1 ", Run("wait 23\nlook"));
@@ -250,7 +250,7 @@ namespace Hospital.Tests
 		[Fact]
 		public void HeartbeatTapOffTheBeatResets()
 		{
-			int target = At(Open(Type.Hearbeat), "Target")[0];
+			int target = At(Open(MinigameType.Hearbeat), "Target")[0];
 			Until(i => "wait 0.1\nlook", s => Math.Abs(At(s, "Heart2")[0] - target) < 90);
 			Assert.Contains("Light1_on", Run("click Monitor\nlook"));
 			Until(i => "wait 0.05\nlook", s => Math.Abs(At(s, "Heart1")[0] - target) > 300 && Math.Abs(At(s, "Heart2")[0] - target) > 300);

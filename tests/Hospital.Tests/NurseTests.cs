@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 18: the nurse, once unlocked, looks after the patients by herself.
+	// The nurse, once unlocked, looks after the patients by herself.
 	public class NurseTests : Play
 	{
 		[Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 23: the options popup: sound, music, help, credits, restart.
+	// The options popup: sound, music, help, credits, restart.
 	public class OptionsTests : Play
 	{
 		// The patients waiting and the ambulance that brought one go with the restart.

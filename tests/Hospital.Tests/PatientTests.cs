@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Jobs 3 and 4: patients arrive on the furniture; the doctor at a patient starts the treatment.
+	// Patients arrive on the furniture; the doctor at a patient starts the treatment.
 	public class PatientTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 28: pooled bubbles and tutorial hands go back to their pool.
+	// Pooled bubbles and tutorial hands go back to their pool.
 	public class PoolTests : Play
 	{
 		[Fact]

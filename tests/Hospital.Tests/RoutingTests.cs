@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 2: routing the doctor by drawing his path from him across the floor.
+	// Routing the doctor by drawing his path from him across the floor.
 	public class RoutingTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 24: what the player did is saved when the app closes and is there when it opens again.
+	// What the player did is saved when the app closes and is there when it opens again.
 	public class SaveTests : Play
 	{
 		[Fact]

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 30: the scene's small components doing their part where the scene puts them.
+	// The scene's small components doing their part where the scene puts them.
 	public class SceneComponentTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 29: the template screens: shop, character list, level select, test scene select.
+	// The template screens: shop, character list, level select, test scene select.
 	public class TemplateScreenTests : Play
 	{
 		[Fact]

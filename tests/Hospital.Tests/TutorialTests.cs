@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 22: the help pages and the tutorials (the treatment tutorial's "once" is in PatientTests).
+	// The help pages and the tutorials (the treatment tutorial's "once" is in PatientTests).
 	public class TutorialTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 19: healed patients unlock the hospital's furniture and staff, one after another, to the last.
+	// Healed patients unlock the hospital's furniture and staff, one after another, to the last.
 	public class UpgradeTests : Play
 	{
 		[Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Hospital.Tests
 {
-	// Job 27 and the window stack: popups filled through their LoadPopup callbacks; the back key.
+	// The window stack: popups filled through their LoadPopup callbacks; the back key.
 	public class WindowTests : Play
 	{
 		[Fact]
