@@ -24,16 +24,16 @@ namespace HospitalStart
 			manager.m_MusicVolumeParameter = "MusicVolume";
 			Transform banks = manager.transform;
 
-			Transform c = Bank(banks, "Audio_Characters");
-			AudioRandom happy = Composite<AudioRandom>(c, "ch_female_happy");
+			Transform characters = Bank(banks, "Audio_Characters");
+			AudioRandom happy = Composite<AudioRandom>(characters, "ch_female_happy");
 			happy.m_RandomType = AudioRandom.RandomType.NoRepeat;
 			for (int i = 1; i <= 7; i++)
 				Pick(happy, Sound(happy.transform, "cv_female_happy0" + i, 0.8f));
-			AudioRandom steps = Composite<AudioRandom>(c, "ch_pl_footsteps");
+			AudioRandom steps = Composite<AudioRandom>(characters, "ch_pl_footsteps");
 			steps.m_RandomType = AudioRandom.RandomType.Shuffle;
 			for (int i = 1; i <= 6; i++)
 				Pick(steps, Sound(steps.transform, "ch_pl_footsteps0" + i, 0.25f));
-			AudioRandomStart prompt = Composite<AudioRandomStart>(c, "ch_pl_prompt");
+			AudioRandomStart prompt = Composite<AudioRandomStart>(characters, "ch_pl_prompt");
 			prompt.m_StartTime = 0.2f;
 			prompt.m_RandomPart = 0.3f;
 			AudioRandom voice = Composite<AudioRandom>(prompt.transform, "cv_female_prompt");
@@ -41,9 +41,9 @@ namespace HospitalStart
 				Pick(voice, Sound(voice.transform, "cv_female_prompt0" + i, 0.7f));
 			prompt.m_AudioEvent = voice;
 
-			Transform b = Bank(banks, "Audio_MG01_Bandages");
-			Sound(b, "mg01_pl_bandage", 0.6f);
-			AudioIncrementalPlay swipe = Composite<AudioIncrementalPlay>(b, "mg01_pl_swipe");
+			Transform bandages = Bank(banks, "Audio_MG01_Bandages");
+			Sound(bandages, "mg01_pl_bandage", 0.6f);
+			AudioIncrementalPlay swipe = Composite<AudioIncrementalPlay>(bandages, "mg01_pl_swipe");
 			swipe.m_UseDecrementTimer = true;
 			swipe.m_TimeBeforeDecrement = 1f;
 			for (int i = 1; i <= 6; i++)
